@@ -4,7 +4,6 @@ using System.Runtime.Serialization;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.ComponentModel;
-using Kingdee.ERP.Web.WebControls.Serializer;
 using System.Drawing;
 
 namespace Kingdee.ERP.Web.UI.WebControls

@@ -7,7 +7,6 @@ using System.Web.UI.Design;
 using System.Drawing.Design;
 using System.IO;
 using System.ComponentModel;
-using Kingdee.ERP.Web.WebControls.Serializer;
 using System.Xml;
 
 namespace Kingdee.ERP.Web.UI.WebControls

@@ -8,7 +8,6 @@ using System.Web.UI.WebControls;
 using System.Xml;
 
 using Microsoft.Web.UI.WebControls;
-using Kingdee.Common;
 
 namespace Kingdee.ERP.Web.UI.WebControls
 {
