@@ -2,10 +2,12 @@
 // an ordered set of CSS name:value pairs, with only the members this library calls.
 using System;
 using System.Collections.Specialized;
+using System.ComponentModel;
 using System.Text;
 
 namespace Microsoft.Web.UI.WebControls
 {
+    [TypeConverter(typeof(CssCollectionConverter))]
     public class CssCollection
     {
         private readonly OrderedDictionary _items = new OrderedDictionary(StringComparer.OrdinalIgnoreCase);

@@ -49,6 +49,7 @@ namespace WebControls.Tests
                 File.Copy(Path.Combine(Repository, "example", "web.config"), Path.Combine(site, "web.config"));
                 s_host = (PageHost)ApplicationHost.CreateApplicationHost(typeof(PageHost), "/", site);
                 s_site = site;
+                AppDomain.CurrentDomain.ProcessExit += delegate { try { Directory.Delete(site, true); } catch (IOException) { } };
             }
         }
 
