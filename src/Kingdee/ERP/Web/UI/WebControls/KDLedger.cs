@@ -99,6 +99,11 @@ namespace Kingdee.ERP.Web.UI.WebControls
 			TREE.Clear();
 			foreach (Tree _trees in __trees)
 				this.TREE.Add(_trees);
+
+			LedgerParameterCollection __parameters = (LedgerParameterCollection)info.GetValue("KDParameters", typeof(LedgerParameterCollection));
+			LedgerParameters.Clear();
+			foreach (LedgerParameter _parameter in __parameters)
+				this.LedgerParameters.Add(_parameter);
 			
 			KDAuxSerilizer.Deserilize(this, info, c);
 		}
