@@ -29,6 +29,11 @@ namespace Kingdee.ERP.Web.UI.WebControls
 		private Unit m_TitleWidth;
 		private ToolBarCollection m_ToolBars;
 
+		public KDContainer() : base(HtmlTextWriterTag.Table)
+		{
+			m_ToolBars = new ToolBarCollection();
+		}
+
 		public string ColTitle
 		{
 			get {return m_ColTitle;}
