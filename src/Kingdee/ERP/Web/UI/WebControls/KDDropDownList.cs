@@ -102,13 +102,16 @@ namespace Kingdee.ERP.Web.UI.WebControls
 			get
 			{
 				// The collection lives in ViewState, so items survive round trips. The field is
-				// refreshed on each read and is null until Items is first accessed.
+				// refreshed on each read and is null until Items is first accessed. The entry is
+				// marked dirty on each read, because the collection changes in place and a read
+				// before view-state tracking would otherwise leave it unsaved.
 				__items = (DropDownListItemCollection) ViewState["Items"];
 				if (__items == null)
 				{
 					__items = new DropDownListItemCollection();
 					ViewState["Items"] = __items;
 				}
+				ViewState.SetItemDirty("Items", true);
 				return __items;
 			}
 		}//end of
