@@ -20,7 +20,7 @@ namespace WebControls.LookupData
     ToolboxData("<{0}:LookUpData runat=server></{0}:LookUpData>"),
     ToolboxBitmap(typeof(TextBox))
     ]
-    public class LookUpData : DataBoundControl, ICallbackEventHandler
+    public class LookUpData : DataBoundControl, ICallbackEventHandler, INamingContainer
     {
         private TextBox keyControl = null;
         private TextBox valueControl = null;
@@ -204,13 +204,13 @@ namespace WebControls.LookupData
             // The row index becomes the callback argument. The client handler splits the reply on
             // '0$0' and fills both textboxes only when exactly two parts come back, then hides the
             // div whose id is built in RenderContents.
-            String js = cs.GetCallbackEventReference(this, String.Concat(e.Row.RowIndex), "ReceiveServerData",
+            String js = cs.GetCallbackEventReference(this, String.Concat(e.Row.RowIndex),
                 String.Concat("function ReceiveServerData(arg, context){",
                     " var argArray = arg.split('0$0');",
                     " if(argArray.length == 2){document.getElementById('", keyControl.ClientID, "').value = argArray[0];",
                     " document.getElementById('", valueControl.ClientID, "').value = argArray[1];",
                     " } document.getElementById('div", ClientID, "').style.display = 'none';",
-                    " } "), true);
+                    " } "), "null", true);
  
             if (e.Row.RowType == DataControlRowType.DataRow)
             {
@@ -366,13 +366,13 @@ namespace WebControls.LookupData
             if (hiddenFieldControl.Value == "true")
             {
                 ClientScriptManager cs = Page.ClientScript;
-                String js = cs.GetCallbackEventReference(this, "", "ReceiveServerData",
+                String js = cs.GetCallbackEventReference(this, "''",
                     String.Concat("function ReceiveServerData(arg, context){",
                     " var argArray = arg.split('0$0');",
                     " if(argArray.length == 2){document.getElementById('", keyControl.ClientID, "').value = argArray[0];",
                     " document.getElementById('", valueControl.ClientID, "').value = argArray[1];",
                     " } document.getElementById('div", ClientID, "').style.display = 'none';",
-                    " } "), true);
+                    " } "), "null", true);
                 
                 writer.RenderBeginTag(HtmlTextWriterTag.Tr);
                 writer.RenderBeginTag(HtmlTextWriterTag.Td);
