@@ -69,7 +69,7 @@ namespace WebControls
 			{
 				SCRIPT_NUMBER = "{LORVOTIX-TxtNumber1}";
 				SCRIPT_HOOK = "CheckDNumber(this," + m_intDigit + ",'" + m_strMessageText + "');";
-				SCRIPT_VALUE = "<script language='JavaScript'> function CheckDNumber(obj,obj2,MessText){var temp  = obj.value;var re = new RegExp('\\^[0-9]+\\.[0-9]{'+obj2+'}$');var res = new RegExp('^[0][0-9]+\\.[0-9]{'+obj2+'}$');if (temp.length > 0){if(!(re.test(temp)) || (res.test(temp))){alert(MessText);obj.value='';obj.select();}}}</script>";
+				SCRIPT_VALUE = "<script language='JavaScript'> function CheckDNumber(obj,obj2,MessText){var temp  = obj.value;var re = new RegExp('\\^[0-9]+\\\\.[0-9]{'+obj2+'}$');var res = new RegExp('^[0][0-9]+\\\\.[0-9]{'+obj2+'}$');if (temp.length > 0){if(!(re.test(temp)) || (res.test(temp))){alert(MessText);obj.value='';obj.select();}}}</script>";
 			}
 			else
 			{

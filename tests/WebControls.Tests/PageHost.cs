@@ -7,6 +7,9 @@ using System.Threading;
 using System.Web;
 using System.Web.Hosting;
 
+// The pages share one ASP.NET domain; its requests run one at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace WebControls.Tests
 {
     public class PageHost : MarshalByRefObject
@@ -68,7 +71,8 @@ namespace WebControls.Tests
         {
             Worker request = new Worker(page, query, verb, body, cookie);
             HttpRuntime.ProcessRequest(request);
-            request.Ended.WaitOne();
+            if (!request.Ended.WaitOne(TimeSpan.FromMinutes(2)))
+                throw new TimeoutException(verb + " " + page + " did not end");
             return new string[] { request.Status.ToString(), request.SetCookie, request.Location,
                 Encoding.UTF8.GetString(request.Output.ToArray()) };
         }

@@ -231,7 +231,10 @@ namespace Kingdee.ERP.Web.UI.WebControls
         protected override void Render(HtmlTextWriter writer)
 		{
             this.Height = Unit.Pixel(19);
-            writer.AddStyleAttribute("border", "1px solid " + ColorToRGBString(this.BorderColor));
+            // The designer's tag takes the border as a pending style; the page's tag is written
+            // raw by RenderBeginTag and carries it itself, so nothing is left for the next tag.
+            if (this.Site != null && this.Site.DesignMode)
+                writer.AddStyleAttribute("border", "1px solid " + ColorToRGBString(this.BorderColor));
             base.Render(writer);
 		}
 
@@ -267,6 +270,7 @@ namespace Kingdee.ERP.Web.UI.WebControls
 			writer.WriteAttribute("OnInput",this.OnInput);
 			writer.WriteAttribute("OnChange",this.OnChange);
 			writer.WriteAttribute("OnLeave",this.OnLeave);
+			writer.WriteAttribute("style","border:1px solid " + ColorToRGBString(this.BorderColor));
 			writer.Write('>');
 		}
 

@@ -73,6 +73,7 @@ namespace Kingdee.ERP.Web.UI.WebControls
             __defaultWidth = Unit.Pixel(100);
             __defaultHeight = Unit.Pixel(19);
             __listWidth = 0;
+            __lang = "chs";
             KDAuxSerilizer.Deserilize(this, info, c);
         }
         #endregion
@@ -477,7 +478,7 @@ namespace Kingdee.ERP.Web.UI.WebControls
                         }
                         else
                         {
-                            tmpValue = 0;
+                            tmpValue = 2;
                             break;
                         }
                     }
@@ -485,11 +486,11 @@ namespace Kingdee.ERP.Web.UI.WebControls
                     {
                         if (textNode.InnerText != "")
                         {
-                            tmpValue = 2;
+                            tmpValue = 0;
                         }
                         else
                         {
-                            tmpValue = 0;
+                            tmpValue = 2;
                             break;
                         }
                     }

@@ -1,0 +1,35 @@
+using Kingdee.ERP.Web.UI.WebControls;
+using Xunit;
+
+namespace WebControls.Tests
+{
+    public class MultiLangTests
+    {
+        [Fact]
+        public void CheckIntegralityTellsCompleteEmptyAndIncomplete()
+        {
+            KDMultiLang lang = new KDMultiLang();
+            lang.DataXML = "<MULTILANG><TEXT lang='zh-chs'>一</TEXT><TEXT lang='en'>One</TEXT><TEXT lang='jpn'>ichi</TEXT></MULTILANG>";
+            Assert.Equal(0, lang.CheckIntegrality());
+            lang.SetLangText("en", "");
+            Assert.Equal(2, lang.CheckIntegrality());
+            lang.SetLangText("zh-chs", "");
+            lang.SetLangText("jpn", "");
+            Assert.Equal(1, lang.CheckIntegrality());
+            lang.SetLangText("jpn", "ichi");
+            Assert.Equal(2, lang.CheckIntegrality());
+        }
+
+        [Fact]
+        public void MultiLangSurvivesBinarySerializationWithItsLanguage()
+        {
+            string page = Browser.Page("KDMultiLangCopy",
+                "<kd:KDMultiLang id=\"Plain\" runat=\"server\" /><kd:KDMultiLang id=\"English\" runat=\"server\" Lang=\"en\" />",
+                "void Page_Load(object s, EventArgs e) { English.Text = \"Hello\";" +
+                " foreach (KDMultiLang l in new KDMultiLang[] { Plain, English }) { KDMultiLang c = WebControls.Tests.Serialization.RoundTrip(l);" +
+                " Response.Write(\"[\" + c.Lang + \"|\" + c.Text + \"|\" + (c.DataXML == l.DataXML) + \"]\"); } }");
+            string html = new Browser().Get(page);
+            Assert.Contains("[chs||True][en|Hello|True]", html);
+        }
+    }
+}
