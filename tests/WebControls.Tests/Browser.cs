@@ -58,7 +58,7 @@ namespace WebControls.Tests
         public static Dictionary<string, string> HiddenFields(string html)
         {
             Dictionary<string, string> fields = new Dictionary<string, string>();
-            foreach (Match input in Regex.Matches(html ?? "", @"<input\b[^>]*>", RegexOptions.IgnoreCase))
+            foreach (Match input in Regex.Matches(html ?? "", @"<input\b(?:[^>""']|""[^""]*""|'[^']*')*>", RegexOptions.IgnoreCase))
             {
                 if (!Regex.IsMatch(input.Value, @"type\s*=\s*[""']?hidden", RegexOptions.IgnoreCase)) continue;
                 string name = Attribute(input.Value, "name");
