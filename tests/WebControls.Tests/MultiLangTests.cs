@@ -1,4 +1,5 @@
 using Kingdee.ERP.Web.UI.WebControls;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace WebControls.Tests
@@ -30,6 +31,25 @@ namespace WebControls.Tests
                 " Response.Write(\"[\" + c.Lang + \"|\" + c.Text + \"|\" + (c.DataXML == l.DataXML) + \"]\"); } }");
             string html = new Browser().Get(page);
             Assert.Contains("[chs||True][en|Hello|True]", html);
+        }
+
+        [Fact]
+        public void MultiLangShowsTheTextOfItsLanguageAndRestoresThePostedFields()
+        {
+            string page = Browser.Page("KDMultiLang",
+                "<kd:KDMultiLang id=\"ML\" runat=\"server\" Lang=\"en\" />",
+                "void Page_Load(object s, EventArgs e) { if (!IsPostBack) ML.SetLangText(\"en\", \"Hello\");" +
+                " else Response.Write(\"[\" + ML.Lang + \"|\" + ML.Text + \"|\" + ML.Integrality + \"|\" + ML.GetLangText(\"jpn\") + \"]\"); }");
+            Browser b = new Browser();
+            b.Get(page);
+            Assert.Matches("<input[^>]*value=\"Hello\"", b.Html);
+            Assert.Equal("en", Browser.HiddenFields(b.Html)["__HideInputLang__ML"]);
+            Assert.Contains("<TEXT lang=\"en\">Hello</TEXT>", Browser.HiddenFields(b.Html)["__HideInputXml__ML"]);
+
+            b.Post("__HideInputLang__ML", "jpn", "__HideInputIntegrality__ML", "2",
+                "__HideInputXml__ML", "<MULTILANG><TEXT lang='en'>Hi</TEXT><TEXT lang='jpn'>Konnichiwa</TEXT></MULTILANG>");
+            Assert.Contains("[jpn|Konnichiwa|2|Konnichiwa]", b.Html);
+            Assert.Matches("<input[^>]*value=\"Konnichiwa\"", b.Html);
         }
     }
 }
