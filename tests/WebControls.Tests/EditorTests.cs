@@ -71,6 +71,19 @@ namespace WebControls.Tests
             return saved;
         }
 
+        /// <summary>Opens a file, saves it elsewhere with Save As, then cancels: the editor answers the control's own DataXML.</summary>
+        private static void AssertOpenSaveAsThenCancel(object control, string opened, string savedOutline)
+        {
+            string saved = null;
+            object cancelled = PropertyGrid.Edit(control, "DataXML", form =>
+            {
+                saved = OpenAndSaveAs(form, opened);
+                PropertyGrid.Click(form, "btnCancel");
+            });
+            Assert.Equal(System.ComponentModel.TypeDescriptor.GetProperties(control)["DataXML"].GetValue(control), cancelled);
+            Assert.Equal(savedOutline, Outline(File.ReadAllText(saved)));
+        }
+
         /// <summary>Each element's Text and ID, nested in brackets.</summary>
         private static string Outline(string xml)
         {
@@ -96,7 +109,6 @@ namespace WebControls.Tests
             KDTreeView tree = new KDTreeView();
             tree.DataXML = "<ToolBarData><MenuItem Text='Root' ID='r'><MenuItem Text='Gone' ID='g' /></MenuItem></ToolBarData>";
             string opened = TempFile("<ToolBarData><MenuItem Text='File' ID='f' Src='f.gif'><MenuItem Text='Leaf' ID='l' /></MenuItem></ToolBarData>");
-            string saved = null;
             object edited = PropertyGrid.Edit(tree, "DataXML", form =>
             {
                 TreeView view = PropertyGrid.Find<TreeView>(form, "tvTreeView");
@@ -114,13 +126,7 @@ namespace WebControls.Tests
             });
             Assert.Equal("Top#r Second#s[Inner#i]", Outline((string)edited));
 
-            object cancelled = PropertyGrid.Edit(tree, "DataXML", form =>
-            {
-                saved = OpenAndSaveAs(form, opened);
-                PropertyGrid.Click(form, "btnCancel");
-            });
-            Assert.Equal(tree.DataXML, cancelled);
-            Assert.Equal("File#f[Leaf#l]", Outline(File.ReadAllText(saved)));
+            AssertOpenSaveAsThenCancel(tree, opened, "File#f[Leaf#l]");
         }
 
         [Fact]
@@ -129,7 +135,6 @@ namespace WebControls.Tests
             KDMainMenu menu = new KDMainMenu();
             menu.DataXML = "<MainMenuData><MenuItem Text='Sales'><MenuItem Text='Orders' ID='o' Target='' URL='o.aspx' Method='' /><MenuItem Text='Gone' ID='g' Target='' URL='' Method='' /></MenuItem></MainMenuData>";
             string opened = TempFile("<MainMenuData><MenuItem Text='Stock'><MenuItem Text='Items' ID='i' Target='' URL='i.aspx' Method='' /></MenuItem></MainMenuData>");
-            string saved = null;
             object edited = PropertyGrid.Edit(menu, "DataXML", form =>
             {
                 TreeView view = PropertyGrid.Find<TreeView>(form, "tvMainMenu");
@@ -148,13 +153,7 @@ namespace WebControls.Tests
             });
             Assert.Equal("Sales[Orders list#o] Reports[Daily#d]", Outline((string)edited));
 
-            object cancelled = PropertyGrid.Edit(menu, "DataXML", form =>
-            {
-                saved = OpenAndSaveAs(form, opened);
-                PropertyGrid.Click(form, "btnCancel");
-            });
-            Assert.Equal(menu.DataXML, cancelled);
-            Assert.Equal("Stock[Items#i]", Outline(File.ReadAllText(saved)));
+            AssertOpenSaveAsThenCancel(menu, opened, "Stock[Items#i]");
         }
 
         [Fact]
@@ -179,8 +178,8 @@ namespace WebControls.Tests
             WebControls.LookupData.LookUpData lookup = new WebControls.LookupData.LookUpData();
             PropertyGrid.Edit(lookup, "Columns", form =>
             {
-                Descendants(form).OfType<Button>().First(b => b.Text == "Add").PerformClick();
-                System.Windows.Forms.PropertyGrid grid = Descendants(form).OfType<System.Windows.Forms.PropertyGrid>().First();
+                PropertyGrid.Click(form, "Add");
+                System.Windows.Forms.PropertyGrid grid = PropertyGrid.Descendants(form).OfType<System.Windows.Forms.PropertyGrid>().First();
                 WebControls.LookupData.Column column = (WebControls.LookupData.Column)grid.SelectedObject;
                 column.HeaderText = "Code";
                 column.ColumnType = WebControls.LookupData.ColumnType.Key;
@@ -189,15 +188,6 @@ namespace WebControls.Tests
             WebControls.LookupData.Column added = Assert.IsType<WebControls.LookupData.Column>(Assert.Single(lookup.Columns));
             Assert.Equal("Code", added.HeaderText);
             Assert.Equal(WebControls.LookupData.ColumnType.Key, added.ColumnType);
-        }
-
-        private static System.Collections.Generic.IEnumerable<Control> Descendants(Control control)
-        {
-            foreach (Control child in control.Controls)
-            {
-                yield return child;
-                foreach (Control grandchild in Descendants(child)) yield return grandchild;
-            }
         }
 
         [Fact]

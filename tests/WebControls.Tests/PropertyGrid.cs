@@ -48,15 +48,15 @@ namespace WebControls.Tests
         public static void Click(Form form, string button)
         {
             Control[] named = form.Controls.Find(button, true);
-            (named.Length > 0 ? (Button)named[0] : Buttons(form).First(b => b.Text.Replace("&", "") == button)).PerformClick();
+            (named.Length > 0 ? (Button)named[0] : Descendants(form).OfType<Button>().First(b => b.Text.Replace("&", "") == button)).PerformClick();
         }
 
-        private static System.Collections.Generic.IEnumerable<Button> Buttons(Control control)
+        public static System.Collections.Generic.IEnumerable<Control> Descendants(Control control)
         {
             foreach (Control child in control.Controls)
             {
-                if (child is Button) yield return (Button)child;
-                foreach (Button button in Buttons(child)) yield return button;
+                yield return child;
+                foreach (Control grandchild in Descendants(child)) yield return grandchild;
             }
         }
 
