@@ -1,5 +1,8 @@
+using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
+using System.Web;
+using System.Web.UI;
 using Kingdee.ERP.Web.UI.WebControls;
 using Xunit;
 
@@ -28,16 +31,24 @@ namespace WebControls.Tests
     <kd:HeaderItem Width=""70"" HeaderText=""Out"" Hide=""1"" />
   </kd:LedgerHeader>
 </kd:KDLedger>
-<kd:KDLedger id=""L3"" runat=""server"" />";
+<kd:KDLedger id=""L3"" runat=""server"" />
+<kd:KDLedger id=""L4"" runat=""server"">
+  <kd:ColGroup_Col Width=""50"" />
+  <kd:KDPrintSetting Orientation=""landscape"" />
+</kd:KDLedger>";
 
         private const string Script = @"
 void Page_Load(object s, EventArgs e) {
   if (Request.QueryString[""print""] != null) {
-    KDPrintSetting p = new KDPrintSetting(); p.Orientation = ""landscape""; p.MarginLeft = p.MarginRight = p.MarginTop = p.MarginBottom = 100;
-    L1.Controls.Add(p);
+    L1.PrintSetting = ""<KDPRINT><PRINTER orientation='landscape' marginLeft='100'/></KDPRINT>"";
+    L1.GetFormatXml();
   }
   if (!IsPostBack) L3.DataXML = ""<TABLE><TBODY><TR><TD>a&amp;b</TD></TR></TBODY></TABLE>"";
   else Response.Write(""[data="" + L3.GetDataXml() + ""]"");
+  if (Request.QueryString[""load""] != null) {
+    L3.LoadFormatXml(""<TABLE><COLGROUP><COL/></COLGROUP></TABLE>"");
+    L3.LoadDataXml(""<TABLE><TBODY/></TABLE>"");
+  }
   if (Request.QueryString[""copy""] != null) {
     KDLedger c1 = WebControls.Tests.Serialization.RoundTrip(L1), c2 = WebControls.Tests.Serialization.RoundTrip(L2);
     Response.Write(""[copy="" + c1.COLGROUP.Count + "","" + c1.COLGROUP[0].Width + "","" + c1.THEAD[0].Cells[1].Text + "","" + c1.LedgerParameters[0].Value
@@ -60,11 +71,14 @@ void Page_Load(object s, EventArgs e) {
             Assert.Contains("<THEAD><TR style='HEIGHT:20;'><TD style='TEXT-ALIGN:Center;' rowSpan='1' colSpan='1'>Name</TD>", format);
             Assert.Contains("<GROUP><TR gp='0' style='TEXT-ALIGN:Center;'><TD style='TEXT-ALIGN:Center;'>Sum</TD></TR></GROUP>", format);
             Assert.Contains("<TREE tns='2' tm='FIXED'></TREE>", format);
-            Assert.Contains("<PRINTER orientation='portrait' marginLeft='191'", format);
+            Assert.Contains("<PRINTER orientation=\"portrait\" marginLeft=\"191\"", format);
             Assert.Contains("Parameters=\"<LedgerParameters Name='year' Value='2026'></LedgerParameters>\"", b.Html);
 
+            Assert.Contains("<PRINTER orientation=\"landscape\" marginLeft=\"191\"", Island(b.Html, "L4_fmtLdg"));
+
             format = Island(b.Get(page, "print=1"), "L1_fmtLdg");
-            Assert.Contains("<PRINTER orientation=\"landscape\" marginLeft=\"100\" marginRight=\"100\" marginTop=\"100\" marginBottom=\"100\" />", format);
+            Assert.StartsWith("<TABLE><COLGROUP>", format);
+            Assert.Contains("<KDPRINT><PRINTER orientation=\"landscape\" marginLeft=\"100\" /></KDPRINT>", format);
         }
 
         [Fact]
@@ -98,6 +112,26 @@ void Page_Load(object s, EventArgs e) {
                 "DataXML_L3", "<TABLE><TBODY><TR><TD>x</TD></TR></TBODY></TABLE>");
             Assert.Contains("[data=<TABLE><TBODY><TR><TD>x</TD></TR></TBODY></TABLE>]", b.Html);
             Assert.Equal("<TABLE><COLGROUP><COL style=\"WIDTH:5;\" /></COLGROUP></TABLE>", Island(b.Html, "L3_fmtLdg"));
+        }
+
+        [Fact]
+        public void LedgerLoadsFormatAndDataWithoutIdIntoItsOwnIslands()
+        {
+            string html = new Browser().Get(Browser.Page("KDLedger", Ledgers, Script), "load=1");
+            Assert.Equal("<TABLE><COLGROUP><COL /></COLGROUP></TABLE>", Island(html, "L3_fmtLdg"));
+            Assert.Equal("<TBODY />", Island(html, "L3_dataLdg"));
+        }
+
+        [Fact]
+        public void LedgerRendersOnADesignSurfaceWithoutARequest()
+        {
+            KDLedger ledger = new KDLedger { ID = "L" };
+            new Page().Controls.Add(ledger);
+            ledger.LoadFormatXml("<TABLE><COLGROUP><COL/></COLGROUP></TABLE>");
+            StringWriter html = new StringWriter();
+            ledger.RenderControl(new HtmlTextWriter(html));  // as LedgerDesigner.GetDesignTimeHtml renders it
+            Assert.Null(HttpContext.Current);
+            Assert.Contains("<XML id='L_fmtLdg' encoding='UTF-8'><TABLE><COLGROUP><COL /></COLGROUP>", html.ToString());
         }
 
         [Fact]

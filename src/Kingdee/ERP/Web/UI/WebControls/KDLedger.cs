@@ -1064,6 +1064,10 @@ namespace Kingdee.ERP.Web.UI.WebControls
 					}
 				}
 			}
+			else if (obj is KDPrintSetting)
+			{
+				base.AddParsedSubObject(obj);
+			}
 			else
 			{
 				//LedgerParameter
@@ -1191,7 +1195,7 @@ namespace Kingdee.ERP.Web.UI.WebControls
 		{
 			this.Page.RegisterHiddenField("DataXML_" + this.ClientID, "");
 			this.Page.RegisterHiddenField("FormatXML_" + this.ClientID, "");
-			HttpContext.Current.Trace.Write("Ledger RenderBeginTag Start");
+			if (HttpContext.Current != null) HttpContext.Current.Trace.Write("Ledger RenderBeginTag Start");
 			writer.WriteBeginTag("table");
 			writer.Write(" id='"+this.ID+"_startLdg'");
 			writer.Write(" style='position:absolute;"+LedgerTableStyle.ToString()+"'");
@@ -1388,38 +1392,38 @@ namespace Kingdee.ERP.Web.UI.WebControls
 
 			writer.Write('>');
 			
-			HttpContext.Current.Trace.Write("Ledger RenderBeginTag End");
+			if (HttpContext.Current != null) HttpContext.Current.Trace.Write("Ledger RenderBeginTag End");
 
 		}
 
 
         public override void RenderEndTag(HtmlTextWriter writer)
 		{
-			HttpContext.Current.Trace.Write("Ledger RenderEndTag Start");
+			if (HttpContext.Current != null) HttpContext.Current.Trace.Write("Ledger RenderEndTag Start");
 			writer.WriteEndTag("KD:KDLedger");
 			writer.WriteEndTag("td");
 			writer.WriteEndTag("tr");
 			writer.WriteEndTag("table");
 			
-			HttpContext.Current.Trace.Write("Ledger RenderEndTag End");
+			if (HttpContext.Current != null) HttpContext.Current.Trace.Write("Ledger RenderEndTag End");
 
 		}
 
 		protected override void Render( HtmlTextWriter writer )
 		{
-			HttpContext.Current.Trace.Write("Ledger Render Start");
+			if (HttpContext.Current != null) HttpContext.Current.Trace.Write("Ledger Render Start");
 			base.Render(writer);
-			HttpContext.Current.Trace.Write("Ledger Render End");
+			if (HttpContext.Current != null) HttpContext.Current.Trace.Write("Ledger Render End");
 		}
 
         protected override void RenderChildren(HtmlTextWriter writer) 
 		{
-			HttpContext.Current.Trace.Write("Ledger RenderChildren Start");
+			if (HttpContext.Current != null) HttpContext.Current.Trace.Write("Ledger RenderChildren Start");
 			foreach (Control child in Controls) 
 			{
 				child.RenderControl(writer);
 			}
-			HttpContext.Current.Trace.Write("Ledger RenderChildren End");
+			if (HttpContext.Current != null) HttpContext.Current.Trace.Write("Ledger RenderChildren End");
 		}
         #endregion
 
@@ -1562,8 +1566,7 @@ namespace Kingdee.ERP.Web.UI.WebControls
             }
             if (__headerItems != null && __headerItems.Count > 0)
             {
-                __sFmtXml = GetHeaderXml();
-                return __sFmtXml;
+                return GetHeaderXml();
             }
             sReturn = "";
             if (this.__colGroup != null)
@@ -1602,17 +1605,14 @@ namespace Kingdee.ERP.Web.UI.WebControls
             }
 
             if (!hasKdPrint)
-                sReturn += "<KDPRINT version='1.1'><PRINTER orientation='portrait' marginLeft='191' marginRight='191' " +
-				"marginTop='191' marginBottom='191'/><HEADER height='100' type=''><![CDATA[]]></HEADER><FOOTER height='100' type=''>" +
-				"<![CDATA[]]></FOOTER></KDPRINT>";
+                sReturn += PrintSetting;
             sReturn += "<TBODY style='BACKGROUND-COLOR:#FAFAF9;' dt='' df=''></TBODY>";
             if (this.__trees == null)
             {
                 sReturn += "<TREE tns='1' tm='FIXED'></TREE>";
             }
 
-            __sFmtXml = "<TABLE>" + sReturn + "</TABLE>";
-            return __sFmtXml;
+            return "<TABLE>" + sReturn + "</TABLE>";
         }
 		#endregion
 		#region 装载格式XML
@@ -1621,7 +1621,7 @@ namespace Kingdee.ERP.Web.UI.WebControls
 			XmlDocument oDoc = new XmlDocument();
 			oDoc.XmlResolver = null;
 			oDoc.LoadXml(sFmtXml);
-			string sFmtId = oDoc.DocumentElement.Attributes["id"].Value;
+			string sFmtId = oDoc.DocumentElement.GetAttribute("id");
 			if (sFmtId == null || sFmtId == "")
 				sFmtId = this.ClientID + "_fmtLdg";
 
@@ -1674,7 +1674,7 @@ namespace Kingdee.ERP.Web.UI.WebControls
 			XmlDocument oDoc = new XmlDocument();
 			oDoc.XmlResolver = null;
 			oDoc.LoadXml(sDataXml);
-			string sDataId = oDoc.DocumentElement.Attributes["id"].Value;
+			string sDataId = oDoc.DocumentElement.GetAttribute("id");
 			if (sDataId == null || sDataId == "")
 				sDataId = this.ClientID + "_dataLdg";
 

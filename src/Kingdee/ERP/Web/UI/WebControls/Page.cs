@@ -198,6 +198,7 @@ namespace Kingdee.ERP.Web.UI.WebControls
             if (tagName.ToLower().EndsWith("headeritem")) { return typeof(HeaderItem); }
             if (tagName.ToLower().EndsWith("ledgerheader")) { return typeof(LedgerHeader); }
             if (tagName.ToLower().EndsWith("ledgerparameter")) { return typeof(LedgerParameter); }
+            if (tagName.ToLower().EndsWith("kdprintsetting")) { return typeof(KDPrintSetting); }
             else { return null; }
         }
         /// <summary>
