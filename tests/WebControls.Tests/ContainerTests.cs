@@ -17,7 +17,8 @@ namespace WebControls.Tests
             Browser b = new Browser();
             b.Get(page);
             string table = Regex.Match(b.Html, "<table id=\"c\".*</table>", RegexOptions.Singleline).Value;
-            Assert.Matches("^<table id=\"c\"[^>]*Class=\"KDContainer\"", table);
+            Assert.Matches("^<table id=\"c\"[^>]*Class=\"KDContainer\"[^>]*ImagePath=\"Images/\"[^>]*behavior:url\\(Behaviors/kdcontainer.htc\\)", table);
+            Assert.Contains("src=\"Images/collapse_icon.gif\"", table);
             Assert.Matches("<tr Class=\"KDContainer_Title_Col\">[\\s\\S]*?<label[^>]*>Closed</label>", table);
             string expanded = Regex.Match(table, "<tr Class=\"KDContainer_Title_Exp\">.*?KDContainer_Area\"", RegexOptions.Singleline).Value;
             Assert.Contains(">Open</label>", expanded);

@@ -21,8 +21,8 @@ namespace Kingdee.ERP.Web.UI.WebControls
 
 	public class KDContainer : WebControl, ISerializable
 	{
-		private string m_BehaviorPath;
-		private string m_ImagesPath;
+		private string m_BehaviorPath = "Behaviors/";
+		private string m_ImagesPath = "Images/";
 		private string m_ColTitle;
 		private string m_ExpTitle;
 		private bool m_Enabled;
@@ -32,6 +32,11 @@ namespace Kingdee.ERP.Web.UI.WebControls
 		public KDContainer() : base(HtmlTextWriterTag.Table)
 		{
 			m_ToolBars = new ToolBarCollection();
+		}
+
+		public KDContainer(SerializationInfo info,StreamingContext c) : this()
+		{
+			KDAuxSerilizer.Deserilize(this,info,c);
 		}
 
 		public string ColTitle
@@ -99,9 +104,6 @@ namespace Kingdee.ERP.Web.UI.WebControls
 		void ISerializable.GetObjectData(SerializationInfo info, StreamingContext context)
 		{
 			KDAuxSerilizer.Serilize(this,info,context);
-
-			// ToolBars is stored under its own key in addition to what KDAuxSerilizer writes.
-			info.AddValue("ToolBars",this.ToolBars);
 		}
 		#endregion
 
