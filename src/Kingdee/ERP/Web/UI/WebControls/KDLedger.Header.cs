@@ -36,19 +36,28 @@ namespace Kingdee.ERP.Web.UI.WebControls
 			{
 				xml.Append(__group.ToString());
 			}
-			foreach (Control ctrl in Controls)
-			{
-				if (ctrl is KDPrintSetting)
-				{
-					PrintSetting = ((KDPrintSetting)ctrl).RenderPrint();
-					break;
-				}
-			}
+			TakePrintSettingChild();
 			xml.Append(PrintSettingObject.OuterXml);
 			xml.Append("<TBODY style='BACKGROUND-COLOR:#FAFAF9;' dt='' df=''></TBODY>");
 			xml.Append(__trees == null ? "<TREE tns='1' tm='FIXED'></TREE>" : __trees.ToString());
 			xml.Append("</TABLE>");
 			return xml.ToString();
+		}
+
+		/// <summary>
+		/// Takes the print setup of the first KDPrintSetting child into PrintSetting; false when there is none.
+		/// </summary>
+		private bool TakePrintSettingChild()
+		{
+			foreach (Control ctrl in Controls)
+			{
+				if (ctrl is KDPrintSetting)
+				{
+					PrintSetting = ((KDPrintSetting)ctrl).RenderPrint();
+					return true;
+				}
+			}
+			return false;
 		}
 
 		/// <summary>

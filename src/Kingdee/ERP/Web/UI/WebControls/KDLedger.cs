@@ -1585,19 +1585,9 @@ namespace Kingdee.ERP.Web.UI.WebControls
             {
                 sReturn += this.__trees.ToString();
             }
-            bool hasKdPrint = false;
-
-            foreach (Control ctrl in Controls)
-            {
-                if (ctrl is KDPrintSetting)
-                {
-                    KDPrintSetting prtSetting = ctrl as KDPrintSetting;
-                    PrintSetting = prtSetting.RenderPrint();                    
-                    sReturn += PrintSetting;
-                    hasKdPrint = true;
-                    break;
-                }
-            }
+            bool hasKdPrint = TakePrintSettingChild();
+            if (hasKdPrint)
+                sReturn += PrintSetting;
 
             if (sReturn == "")
             {
