@@ -22,6 +22,22 @@ void IC_Click(object s, EventArgs e) { Response.Write(""[icon clicked]""); }
 void F7_Select(object s, EventArgs e) { Response.Write(""[selected]""); }");
 
         [Fact]
+        public void ControlsRenderOnAPageWithoutSessionState()
+        {
+            string page = Browser.Page("KDNoSession", @"
+<kd:KDF7Selector id=""F7"" runat=""server"" /><kd:KDUpDown id=""UD"" runat=""server"" /><kd:KDPopMenu id=""PM"" runat=""server"" />
+<kd:KDErpButton id=""EB"" runat=""server"" /><kd:KDDatePicker id=""DP"" runat=""server"" /><kd:KDDropDownList id=""DD"" runat=""server"" />
+<kd:KDMainMenu id=""MM"" runat=""server"" /><kd:KDTreeView id=""TV"" runat=""server"" /><kd:KDCheckBox id=""CB"" runat=""server"" />
+<kd:KDIcon id=""IC"" runat=""server"" /><kd:KDMaskInput id=""MI"" runat=""server"" /><kd:KDMultiLang id=""ML"" runat=""server"" />
+<kd:KDToolBar id=""TB"" runat=""server"" /><kd:KDXGrid id=""XG"" runat=""server"" /><kd:KDContainer id=""CT"" runat=""server"" />
+<kd:KDTabStrip id=""TS"" runat=""server"" /><kd:KDLedger id=""LG"" runat=""server"" />", "", "EnableSessionState=\"false\"");
+            Browser b = new Browser();
+            b.Get(page);
+            Assert.Equal(200, b.Status);
+            Assert.Contains("<table id=\"F7\"", b.Html);
+        }
+
+        [Fact]
         public void ErpButtonRendersItsCellsAndRaisesClick()
         {
             Browser b = new Browser();

@@ -15,9 +15,11 @@ namespace WebControls.Tests
 <kd:KDSortedRadioButtonList id=""RB"" runat=""server""><asp:ListItem Value=""a"">Apple</asp:ListItem><asp:ListItem Value=""b"">Banana</asp:ListItem></kd:KDSortedRadioButtonList>
 <kd:KDTime id=""TM"" runat=""server"" Value=""08:30:15"" />
 <kd:KDTime id=""TS"" runat=""server"" ShowSecond=""true"" />
-<kd:KDUpDown id=""UD"" runat=""server"" Max=""10"" Min=""0"" ChangedStep=""2"" />", @"
+<kd:KDUpDown id=""UD"" runat=""server"" Max=""10"" Min=""0"" ChangedStep=""2"" />
+<kd:KDUpDown id=""UC"" runat=""server"" Value=""4"" />", @"
 void Page_Load(object s, EventArgs e) {
-  if (IsPostBack) Response.Write(""[fm="" + FM.Text + ""][cb="" + CB.Status + ""][radio="" + RB.SelectedValue + ""][time="" + TM.Value + ""][ud="" + UD.Value + ""]"");
+  if (!IsPostBack) { UC.Max = 50; UC.Visible = false; } else UC.Visible = true;
+  if (IsPostBack) Response.Write(""[fm="" + FM.Text + ""][int="" + Int.Text + ""][cb="" + CB.Status + ""][radio="" + RB.SelectedValue + ""][time="" + TM.Value + ""][ud="" + UD.Value + ""][uc="" + UC.Max + "","" + UC.Value + ""]"");
 }");
 
         [Fact]
@@ -31,6 +33,8 @@ void Page_Load(object s, EventArgs e) {
             Assert.Matches("<input MaskType=\"IntegerControlInput\" value=\"007\"", b.Html);
             b.Post("FM", "345");
             Assert.Contains("[fm=0345]", b.Html);
+            b.Post("FM", "", "Int", "1.5");
+            Assert.Contains("[fm=][int=1.5]", b.Html);
         }
 
         [Fact]
@@ -77,7 +81,7 @@ void Page_Load(object s, EventArgs e) {
             Assert.Contains("id=\"UpDownText\" max=\"10\" min=\"0\" changedStep=\"2\" value=\"0\"", b.Html);
             Assert.Matches("id=\"Up\" /><img [^>]*id=\"Down\"", b.Html);
             b.Post("__UD_State", "6");
-            Assert.Contains("[ud=6]", b.Html);
+            Assert.Contains("[ud=6][uc=50,4]", b.Html);
         }
     }
 }

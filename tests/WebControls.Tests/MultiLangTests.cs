@@ -30,7 +30,7 @@ namespace WebControls.Tests
                 " foreach (KDMultiLang l in new KDMultiLang[] { Plain, English }) { KDMultiLang c = WebControls.Tests.Serialization.RoundTrip(l);" +
                 " Response.Write(\"[\" + c.Lang + \"|\" + c.Text + \"|\" + (c.DataXML == l.DataXML) + \"]\"); } }");
             string html = new Browser().Get(page);
-            Assert.Contains("[chs||True][en|Hello|True]", html);
+            Assert.Contains("[zh-chs|简体中文|True][en|Hello|True]", html);
         }
 
         [Fact]

@@ -34,6 +34,8 @@ namespace WebControls.Tests
             Assert.DoesNotMatch("<div[^>]*border", b.Html);
             b.Post("M", "555-666");
             Assert.Contains("[text=555-666]", b.Html);
+            b.Post("M", "5\"6<b>");
+            Assert.Contains("Text=\"5&quot;6&lt;b>\"", b.Html);
         }
 
         /// <summary>The RegExp source that a JS string literal in the registered script gives.</summary>

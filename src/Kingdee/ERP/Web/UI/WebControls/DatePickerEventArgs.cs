@@ -36,7 +36,7 @@ namespace Kingdee.ERP.Web.UI.WebControls
 			{
 				localDate = DateTime.Parse(dateString);
 			}
-			catch(ArgumentException ex)
+			catch(SystemException ex)
 			{
                 // The message is replaced with one that names the rejected input.
                 ex = new ArgumentException("The Argument: " + dateString + " can not parse to the DateTime type!");

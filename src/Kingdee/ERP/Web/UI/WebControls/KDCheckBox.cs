@@ -88,7 +88,7 @@ namespace Kingdee.ERP.Web.UI.WebControls
 		public string ImagePath
 		{
 			get	{ 
-				if(HttpContext.Current!=null)
+				if(HttpContext.Current!=null && HttpContext.Current.Session!=null)
 				{
 					object o=System.Web.HttpContext.Current.Session["ImagePath"];
 					if(o!=null) return (string)o;

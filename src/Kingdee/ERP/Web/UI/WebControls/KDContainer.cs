@@ -75,7 +75,7 @@ namespace Kingdee.ERP.Web.UI.WebControls
 		{												  
 			get
 			{
-				if(System.Web.HttpContext.Current!=null)
+				if(System.Web.HttpContext.Current!=null && System.Web.HttpContext.Current.Session!=null)
 				{
 					object o=System.Web.HttpContext.Current.Session["ImagePath"];
 					if(o!=null) return (string)o;

@@ -275,7 +275,7 @@ namespace Kingdee.ERP.Web.UI.WebControls {
 			{
 				// A session value named ImagePath takes precedence over the property's own
 				// ViewState value and the default.
-				if (HttpContext.Current!=null)
+				if (HttpContext.Current!=null && HttpContext.Current.Session!=null)
 				{
 					object o=HttpContext.Current.Session["ImagePath"];
 					if(o!=null)

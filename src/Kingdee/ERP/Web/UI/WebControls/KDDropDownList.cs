@@ -384,9 +384,8 @@ namespace Kingdee.ERP.Web.UI.WebControls
 			}
 			set
 			{
-				// Nothing is done until Items has been read at least once in this request, because
-				// __items is filled only by the Items getter.
-				if (__items==null)
+				// Reading Items fills __items, so a Value set before anything read Items still selects.
+				if (Items==null)
 					return;
 				if (value == "" || value == null) 
 				{
@@ -477,7 +476,7 @@ namespace Kingdee.ERP.Web.UI.WebControls
 			get
 			{
 				//如果HttpContext.Current.Session["ImagePath"]的值不为空，那么返回它的值
-				if (HttpContext.Current != null)
+				if (HttpContext.Current != null && HttpContext.Current.Session != null)
 				{
 					Object obj=HttpContext.Current.Session["ImagePath"]; 
 					if (obj != null)
@@ -537,7 +536,8 @@ namespace Kingdee.ERP.Web.UI.WebControls
 		protected override void OnInit(EventArgs e)
 		{
 			// This registration makes LoadPostData run on every postback even though the control
-			// renders no input named by its UniqueID. base.OnInit is not called.
+			// renders no input named by its UniqueID.
+			base.OnInit(e);
 			Page.RegisterRequiresPostBack(this);	//指示客户端每次需要回发时都会激发LoaPostdata和RaisePostData
 		}//end of OnInit()
 
@@ -804,14 +804,13 @@ namespace Kingdee.ERP.Web.UI.WebControls
 
 			writer.AddAttribute("InnerDropType",((int)DropDownStyle).ToString());				//下拉条方式：Combo or List
 
-			// Children are rendered inside base.Render, so the Visible change below affects only
-			// later renders, not this one.
-			base.Render(writer);
+			// Children are rendered inside base.Render, so the list's visibility is set before it.
 			//设计时不使用__listDiv来换行，所以不让其显示
 			if (RunningInDesignMode())
 				__listDiv.Visible=false;
 			else
 				__listDiv.Visible=true;
+			base.Render(writer);
 			
 		}//end of Render()
 

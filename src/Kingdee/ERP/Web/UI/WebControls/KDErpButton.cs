@@ -72,7 +72,7 @@ namespace  Kingdee.ERP.Web.UI.WebControls
 				{
 					// A session "ImagePath" value replaces the value set on the control. Outside a
 					// request there is no HttpContext, so the field value is used.
-					if(HttpContext.Current!=null)
+					if(HttpContext.Current!=null && HttpContext.Current.Session!=null)
 					{
 						object o=System.Web.HttpContext.Current.Session["ImagePath"];
 						if(o!=null) return (string)o;

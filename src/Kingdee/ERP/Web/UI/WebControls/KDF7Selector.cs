@@ -385,7 +385,7 @@ namespace Kingdee.ERP.Web.UI.WebControls
 			{
 				// A session value under "ImagePath" overrides the configured path for every
 				// request that has one.
-				if(System.Web.HttpContext.Current != null)
+				if(System.Web.HttpContext.Current != null && System.Web.HttpContext.Current.Session != null)
 				{
 					object o = System.Web.HttpContext.Current.Session["ImagePath"];
 					if(o != null)
@@ -484,6 +484,7 @@ namespace Kingdee.ERP.Web.UI.WebControls
 
 		protected override void OnInit(EventArgs e) 
 		{
+			base.OnInit(e);
 			// Registering makes LoadPostData run on every postback even though no input is named
 			// after this control's UniqueID.
 			Page.RegisterRequiresPostBack(this);

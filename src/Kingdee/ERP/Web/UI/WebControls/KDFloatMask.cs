@@ -58,12 +58,14 @@ namespace Kingdee.ERP.Web.UI.WebControls
 					return;
 				}
 
-				// Integer mode parses with int.Parse when a format is set, so a non-integer string
-				// such as "1.5" throws.
+				// Integer mode formats only an integer string; one that is not, such as "1.5" or "",
+				// is kept as given.
+				int integer;
+				decimal number;
 				if(this.Type == FloatMaskType.IntegerControlInput)
 				{
 					if(this.TextFormat.Length > 0)
-						this.__text = int.Parse(value).ToString(this.TextFormat);
+						this.__text = int.TryParse(value, out integer) ? integer.ToString(this.TextFormat) : value;
 					else
 						this.__text = value;
 
@@ -72,9 +74,9 @@ namespace Kingdee.ERP.Web.UI.WebControls
 
 				if(this.TextFormat.Length > 0)
 				{
-					// With a format, decimal.Parse throws on text that is not a number, including
-					// an empty string.
-					this.__text = decimal.Parse(value).ToString(this.TextFormat);
+					// With a format, text that is not a number, an empty string included, is kept
+					// as given.
+					this.__text = decimal.TryParse(value, out number) ? number.ToString(this.TextFormat) : value;
 				}
 				else if(this.AutoTrim && value.IndexOf(".") > 0)
 				{

@@ -553,7 +553,7 @@ namespace Kingdee.ERP.Web.UI.WebControls
 		{
 			get
 			{
-				if(HttpContext.Current != null)
+				if(HttpContext.Current != null && HttpContext.Current.Session != null)
 				{
 					object sSession = HttpContext.Current.Session["ImagePath"];
 					if (sSession!=null)					

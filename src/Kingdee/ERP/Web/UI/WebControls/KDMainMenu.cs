@@ -100,7 +100,7 @@ namespace Kingdee.ERP.Web.UI.WebControls
             {
                 // A session value named ImagePath overrides the configured path for every request;
                 // outside a request, such as in the designer, the field value is used.
-                if (System.Web.HttpContext.Current != null)
+                if (System.Web.HttpContext.Current != null && System.Web.HttpContext.Current.Session != null)
                 {
                     object _ImagePath = System.Web.HttpContext.Current.Session["ImagePath"];
                     if (_ImagePath != null)

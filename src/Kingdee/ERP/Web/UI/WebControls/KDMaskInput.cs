@@ -108,7 +108,7 @@ namespace Kingdee.ERP.Web.UI.WebControls
 		{
 			get
 			{
-				if(HttpContext.Current!=null)
+				if(HttpContext.Current!=null && HttpContext.Current.Session!=null)
 				{
 					object tmpValue = HttpContext.Current.Session["ImagePath"];
 					if (tmpValue != null)
@@ -257,7 +257,7 @@ namespace Kingdee.ERP.Web.UI.WebControls
 			writer.WriteBeginTag(__NameSpace + ":KDMaskInput");
 			writer.WriteAttribute("id",this.ClientID);//不再前＋_
 			writer.WriteAttribute("InputMask",this.InputMask);
-			writer.WriteAttribute("Text",this.Text);
+			writer.WriteAttribute("Text",this.Text,true);
 			writer.WriteAttribute("Tag",this.Tag);
 			writer.WriteAttribute("ToolTip",this.ToolTip );
 			writer.WriteAttribute("Enabled",this.Enabled.ToString());

@@ -54,7 +54,7 @@ namespace Kingdee.ERP.Web.UI.WebControls
             __defaultWidth = Unit.Pixel(100);
             __defaultHeight = Unit.Pixel(19);
             __listWidth = 0;
-            __lang = "chs";
+            __lang = "zh-chs";
             __integrality = 0;
             
             this.DataXML = "<MULTILANG>"
@@ -73,7 +73,7 @@ namespace Kingdee.ERP.Web.UI.WebControls
             __defaultWidth = Unit.Pixel(100);
             __defaultHeight = Unit.Pixel(19);
             __listWidth = 0;
-            __lang = "chs";
+            __lang = "zh-chs";
             KDAuxSerilizer.Deserilize(this, info, c);
         }
         #endregion
@@ -357,7 +357,7 @@ namespace Kingdee.ERP.Web.UI.WebControls
         {
             get
             {
-                if (HttpContext.Current != null)
+                if (HttpContext.Current != null && HttpContext.Current.Session != null)
                 {
                     object tmpValue = HttpContext.Current.Session["ImagePath"];
                     if (tmpValue != null)
@@ -372,6 +372,7 @@ namespace Kingdee.ERP.Web.UI.WebControls
         #region 事件函数注册
         protected override void OnInit(EventArgs e)
         {
+            base.OnInit(e);
             this.Page.RegisterRequiresPostBack(this);
             //此行代码必须存在
             //----此函数将触发回发事件，即调用IPostBackDataHandler中的两个事件,必须实现
@@ -411,7 +412,6 @@ namespace Kingdee.ERP.Web.UI.WebControls
             writer.AddAttribute("ImagePath",this.ImagePath);
             writer.AddAttribute("Integrality",this.Integrality.ToString());   
             
-            base.Render(writer);
             if (this.RunningInDesignMode())
             {//设计时
                 this.__listDiv.Visible = false;
@@ -420,6 +420,7 @@ namespace Kingdee.ERP.Web.UI.WebControls
             {//非设计时
                 this.__listDiv.Visible = true;
             }
+            base.Render(writer);
         }
         #endregion
 

@@ -88,7 +88,7 @@ namespace Kingdee.ERP.Web.UI.WebControls
 
 				// A string stored in the session under "ImagePath" overrides the assigned path;
 				// outside a request the field value is used.
-				if(HttpContext.Current!=null)
+				if(HttpContext.Current!=null && HttpContext.Current.Session!=null)
 				{
 					object o=HttpContext.Current.Session["ImagePath"];
 					if(o!=null)

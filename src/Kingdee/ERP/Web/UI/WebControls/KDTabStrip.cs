@@ -95,7 +95,7 @@ namespace Kingdee.ERP.Web.UI.WebControls
             get
             {
                 //如果会话中设置了路径，那就优先使用会话中的路径
-                if (System.Web.HttpContext.Current != null)
+                if (System.Web.HttpContext.Current != null && System.Web.HttpContext.Current.Session != null)
                 {
                     // A session value for ImagePath takes priority over the value stored in
                     // ViewState. The "images/" default is used only when neither is set.

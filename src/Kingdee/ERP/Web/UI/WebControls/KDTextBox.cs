@@ -89,6 +89,7 @@ namespace Kingdee.ERP.Web.UI.WebControls
 			output.AddAttribute("Text" , this.Text) ;
 			output.AddAttribute("Value" , this.Value) ;
 			output.AddAttribute("Tag" , this.Tag) ;
+			output.AddStyleAttribute(HtmlTextWriterStyle.BorderColor , ColorToRGBString(this.BorderColor)) ;
 
 			// A fixed 19px height is forced on single-line boxes only; multiline boxes keep their
 			// own height.

@@ -123,7 +123,7 @@ namespace Kingdee.ERP.Web.UI.WebControls {
 			{ 
 				// A session value "ImagePath" overrides the assigned path for both ImagesPath and
 				// ItemImagesPath. With no HttpContext, as in a designer, the field value is used.
-				if(HttpContext.Current!= null)
+				if(HttpContext.Current!= null && HttpContext.Current.Session != null)
 				{
 					object o = HttpContext.Current.Session["ImagePath"];
 					if(o != null)
@@ -144,7 +144,7 @@ namespace Kingdee.ERP.Web.UI.WebControls {
 		{
 			get
 			{ 
-				if(HttpContext.Current!= null)
+				if(HttpContext.Current!= null && HttpContext.Current.Session != null)
 				{
 					object o = HttpContext.Current.Session["ImagePath"];
 					if(o != null)

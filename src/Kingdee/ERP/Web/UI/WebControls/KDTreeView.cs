@@ -114,7 +114,7 @@ namespace Kingdee.ERP.Web.UI.WebControls
 			// session.
 			get{
 	
-				if(System.Web.HttpContext.Current!=null)
+				if(System.Web.HttpContext.Current!=null && System.Web.HttpContext.Current.Session!=null)
 				{
 					object obj=System.Web.HttpContext.Current.Session["ImagePath"];
 					if(obj!=null)
@@ -134,7 +134,7 @@ namespace Kingdee.ERP.Web.UI.WebControls
 		{
 			get{
 
-				if(System.Web.HttpContext.Current!=null)
+				if(System.Web.HttpContext.Current!=null && System.Web.HttpContext.Current.Session!=null)
 				{
 					object obj=System.Web.HttpContext.Current.Session["ImagePath"];
 					if(obj!=null)

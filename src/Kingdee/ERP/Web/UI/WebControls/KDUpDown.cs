@@ -38,9 +38,10 @@ namespace Kingdee.ERP.Web.UI.WebControls
             KDAuxSerilizer.Deserilize(this, info, c);
         }
 
-        private float _min = 0f;
-        private float _max = 9999f;
-        private float _step = 1f;
+        // The range and step live in view state, so values set from code survive postbacks.
+        private float _min { get { object o = ViewState["Min"]; return o == null ? 0f : (float)o; } set { ViewState["Min"] = value; } }
+        private float _max { get { object o = ViewState["Max"]; return o == null ? 9999f : (float)o; } set { ViewState["Max"] = value; } }
+        private float _step { get { object o = ViewState["ChangedStep"]; return o == null ? 1f : (float)o; } set { ViewState["ChangedStep"] = value; } }
         private float _value = 0f;
 
 
@@ -129,7 +130,7 @@ namespace Kingdee.ERP.Web.UI.WebControls
             // setting this property has no effect while the session entry exists.
             get
             {
-                if (HttpContext.Current != null)
+                if (HttpContext.Current != null && HttpContext.Current.Session != null)
                 {
                     object Obj = HttpContext.Current.Session["ImagePath"];
                     if (Obj != null) return (string)Obj;
@@ -253,9 +254,8 @@ namespace Kingdee.ERP.Web.UI.WebControls
             String postValue = Convert.ToString(Value);
             String presentValue = postCollection[HelperID];
 
-            // A missing field gives a null presentValue, so the comparison fails and
-            // Convert.ToSingle(null) yields 0.
-            if (!(postValue.Equals(presentValue)))
+            // A missing field (the control was not rendered last time) leaves the value as it is.
+            if (presentValue != null && !(postValue.Equals(presentValue)))
             {
                 Value = Convert.ToSingle(presentValue);
                 return true;

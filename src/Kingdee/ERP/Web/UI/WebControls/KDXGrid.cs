@@ -298,7 +298,7 @@ namespace Kingdee.ERP.Web.UI.WebControls
 			get
 			{
 				// get image path from session
-				if(HttpContext.Current != null)
+				if(HttpContext.Current != null && HttpContext.Current.Session != null)
 				{
 					object __o = HttpContext.Current.Session["ImagePath"]; 
 					if(__o != null)
