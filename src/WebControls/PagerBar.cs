@@ -88,8 +88,8 @@ namespace WebControls
 			get
 			{
 				// PageCount rounds up, so 25 records at 10 per page gives 3 pages, and 0 records
-				// gives 0 pages.
-				return (int)Math.Ceiling((double)RecordCount / (double)PageSize);
+				// gives 0 pages, as does a PageSize of 0.
+				return PageSize > 0 ? (int)Math.Ceiling((double)RecordCount / (double)PageSize) : 0;
 			}
 		}
 		#endregion
@@ -405,7 +405,7 @@ namespace WebControls
 			// whether the target differs from the current page.
 			if (pagerLinks[0] != null)
 			{
-				writer.WriteAttribute("href", pagerLinks[0]);
+				writer.WriteAttribute("href", pagerLinks[0], true);
 			}
 			writer.Write(HtmlTextWriter.TagRightChar);
 			writer.Write(FirstPageText);
@@ -416,7 +416,7 @@ namespace WebControls
 			writer.WriteAttribute("class", PagerCssClass);
 			if (pagerLinks[1] != null)
 			{
-				writer.WriteAttribute("href", pagerLinks[1]);
+				writer.WriteAttribute("href", pagerLinks[1], true);
 			}
 			writer.Write(HtmlTextWriter.TagRightChar);
 			writer.Write(PrePageText);
@@ -427,7 +427,7 @@ namespace WebControls
 			writer.WriteAttribute("class", PagerCssClass);
 			if (pagerLinks[2] != null)
 			{
-				writer.WriteAttribute("href", pagerLinks[2]);
+				writer.WriteAttribute("href", pagerLinks[2], true);
 			}
 			writer.Write(HtmlTextWriter.TagRightChar);
 			writer.Write(NextPageText);
@@ -438,7 +438,7 @@ namespace WebControls
 			writer.WriteAttribute("class", PagerCssClass);
 			if (pagerLinks[3] != null)
 			{
-				writer.WriteAttribute("href", pagerLinks[3]);
+				writer.WriteAttribute("href", pagerLinks[3], true);
 			}
 			writer.Write(HtmlTextWriter.TagRightChar);
 			writer.Write(LastPageText);
@@ -448,8 +448,8 @@ namespace WebControls
 			writer.WriteBeginTag("select");
 			// The drop-down navigates to the template plus the chosen option value.
 			// JavaScriptStringEncode keeps quotes in the URL from ending the single-quoted script
-			// literal.
-			writer.WriteAttribute("onchange", string.Format("window.location.href='{0}'+this.options[this.selectedIndex].value;", HttpUtility.JavaScriptStringEncode(pagerLinks[4])));
+			// literal, and the attribute is HTML-encoded like the links' hrefs.
+			writer.WriteAttribute("onchange", string.Format("window.location.href='{0}'+this.options[this.selectedIndex].value;", HttpUtility.JavaScriptStringEncode(pagerLinks[4])), true);
 			writer.Write(HtmlTextWriter.TagRightChar);
 			// There is one option per page, from 1 to PageCount, so no options are written when
 			// there are no pages. The current page is pre-selected.

@@ -27,9 +27,10 @@ void Page_Load(object s, EventArgs e) {
             Assert.DoesNotContain("id=\"divLU\"", b.Html);
 
             b.Post("LU$ctl00", "ZZ", "LU$ctl01", "Apple", "LU$ctl02", "...");
-            Assert.Contains("id=\"divLU\"", b.Html);
+            Assert.Matches("<td><div id=\"divLU\" onmouseleave=\"[^\"]*\" style=\"[^\"]*position: absolute;[^\"]*\">\\s*<div>\\s*<table", b.Html);
             Assert.DoesNotContain("value=\"ZZ\"", b.Html);
             Assert.Contains("onclick=\"window.WebForm_DoCallback(&#39;LU&#39;,1,function ReceiveServerData(arg, context){", b.Html);
+            Assert.Contains("document.getElementById(&#39;LU_ctl04&#39;).value = &#39;false&#39;; }", b.Html);
             Assert.Contains("onmouseleave=\"window.WebForm_DoCallback(&#39;LU&#39;,&#39;&#39;,function ReceiveServerData(", b.Html);
 
             b.Post("LU$ctl00", "", "LU$ctl01", "", "__CALLBACKID", "LU", "__CALLBACKPARAM", "1");

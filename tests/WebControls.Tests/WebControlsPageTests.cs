@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Web;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -35,7 +36,7 @@ namespace WebControls.Tests
         private static string[] Links(string html)
         {
             return Regex.Matches(html, "<a class=\"\"( href=\"[^\"]*\")?>([^<]*)</a>").Cast<Match>()
-                .Select(m => m.Groups[2].Value + (m.Groups[1].Success ? m.Groups[1].Value.Substring(m.Groups[1].Value.IndexOf('=') + 1) : "")).ToArray();
+                .Select(m => m.Groups[2].Value + (m.Groups[1].Success ? HttpUtility.HtmlDecode(m.Groups[1].Value.Substring(m.Groups[1].Value.IndexOf('=') + 1)) : "")).ToArray();
         }
 
         [Fact]
@@ -48,6 +49,9 @@ namespace WebControls.Tests
             Assert.Equal(10, Regex.Matches(html, "<option value=\"\\d+\"").Count);
             Assert.Contains("<option value=\"3\" selected=\"true\">3</option>", html);
             Assert.Contains("第&nbsp;3&nbsp;/&nbsp;10&nbsp;页", html);
+            html = new Browser().Get(Pager + "/a\"b");
+            Assert.Contains("href=\"/PagerBar.aspx/a&quot;b?CurrentPage=2\"", html);
+            Assert.Contains("window.location.href=&#39;/PagerBar.aspx/a\\&quot;b?CurrentPage=", html);
         }
 
         [Fact]

@@ -91,8 +91,8 @@ namespace WebControls.LookupData
         {
             get
             {
-                // A width that was never set falls back to 40 pixels, the same width
-                // CreateChildControls gives the key box.
+                // A width that was never set falls back to 40 pixels; CreateChildControls gives
+                // the key box this width.
                 if (ViewState["KeyControlWidth"] == null) return 40;
                 else
                     return (short)ViewState["KeyControlWidth"];
@@ -100,8 +100,8 @@ namespace WebControls.LookupData
             set
             {
                 ViewState["KeyControlWidth"] = value;
-                // Before the child controls exist only view state is updated; the width is not
-                // reapplied when they are created.
+                // Before the child controls exist only view state is updated; CreateChildControls
+                // applies it.
                 if (keyControl != null) keyControl.Width = Unit.Pixel(value);
             }
         }
@@ -210,6 +210,7 @@ namespace WebControls.LookupData
                     " if(argArray.length == 2){document.getElementById('", keyControl.ClientID, "').value = argArray[0];",
                     " document.getElementById('", valueControl.ClientID, "').value = argArray[1];",
                     " } document.getElementById('div", ClientID, "').style.display = 'none';",
+                    " document.getElementById('", hiddenFieldControl.ClientID, "').value = 'false';",
                     " } "), "null", true);
  
             if (e.Row.RowType == DataControlRowType.DataRow)
@@ -278,11 +279,11 @@ namespace WebControls.LookupData
         protected override void CreateChildControls()
         {
             keyControl = new TextBox();
-            keyControl.Width = Unit.Pixel(40);
+            keyControl.Width = Unit.Pixel(KeyControlWidth);
             Controls.Add(keyControl);
 
             valueControl = new TextBox();
-            valueControl.Width = Unit.Pixel(80);
+            valueControl.Width = Unit.Pixel(ValueControlWidth);
             Controls.Add(valueControl);
 
             searchControl = new Button();
@@ -372,11 +373,11 @@ namespace WebControls.LookupData
                     " if(argArray.length == 2){document.getElementById('", keyControl.ClientID, "').value = argArray[0];",
                     " document.getElementById('", valueControl.ClientID, "').value = argArray[1];",
                     " } document.getElementById('div", ClientID, "').style.display = 'none';",
+                    " document.getElementById('", hiddenFieldControl.ClientID, "').value = 'false';",
                     " } "), "null", true);
                 
                 writer.RenderBeginTag(HtmlTextWriterTag.Tr);
                 writer.RenderBeginTag(HtmlTextWriterTag.Td);
-                writer.RenderBeginTag(HtmlTextWriterTag.Div);
                 // This id must stay "div" plus ClientID, because the client callback script finds
                 // the popup by this exact id to hide it.
                 writer.AddAttribute(HtmlTextWriterAttribute.Id, "div" + this.ClientID);
@@ -389,6 +390,7 @@ namespace WebControls.LookupData
                 // Moving the mouse out of the popup fires a callback with an empty argument. That
                 // returns null, and the client script then just hides the div.
                 writer.AddAttribute("onmouseleave", js);
+                writer.RenderBeginTag(HtmlTextWriterTag.Div);
                 gridViewControl.RenderControl(writer);
                 writer.RenderEndTag();
                 writer.RenderEndTag();
