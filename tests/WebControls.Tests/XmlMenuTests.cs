@@ -18,7 +18,7 @@ namespace WebControls.Tests
 <kd:KDToolBar id=""Broken"" runat=""server"" DataXML=""<ToolBarData>"" />
 <kd:KDMainMenu id=""MM"" runat=""server"" ActiveIndex=""1""
   DataXML=""<ToolBarData><MenuItem Text='Sales'><MenuItem Text='Orders' ID='o' URL='orders.aspx' /></MenuItem><MenuItem Text='Stock'><MenuItem Text='Items' ID='i' URL='items.aspx' /></MenuItem></ToolBarData>"" />
-<kd:KDPopMenu id=""PM"" runat=""server"" OnClick=""picked()"" OnPopup=""shown()"" DataXML=""<ToolBarData><MenuItem Text='Copy' ID='copy' /></ToolBarData>"" />", @"
+<kd:KDPopMenu id=""PM"" runat=""server"" OnClick=""picked()"" OnPopup=""shown()"" DataXML='<ToolBarData><MenuItem Text=""Copy"" ID=""copy"" /></ToolBarData>' />", @"
 void Page_Load(object s, EventArgs e) { if (IsPostBack) Response.Write(""[tv="" + Request.Form[""__HideSelectedID__TV""] + ""]""); }
 void TB_Click(object s, ToolBarEventArgs e) { Response.Write(""[toolbar="" + e.ID + ""]""); }");
 
@@ -84,7 +84,7 @@ void TB_Click(object s, ToolBarEventArgs e) { Response.Write(""[toolbar="" + e.I
         {
             string html = new Browser().Get(Page);
             Assert.Contains("<KD:KDPopMenu id=\"PM\" Enabled=\"True\"", html);
-            Assert.Contains("DataXML=\"<ToolBarData><MenuItem Text='Copy' ID='copy' /></ToolBarData>\" ImagePath=\"Images/\" BehaviorPath=\"Behaviors/\" OnPopup=\"shown()\" OnClick=\"picked()\"></KD:KDPopMenu>", html);
+            Assert.Contains("DataXML=\"&lt;ToolBarData>&lt;MenuItem Text=&quot;Copy&quot; ID=&quot;copy&quot; />&lt;/ToolBarData>\" ImagePath=\"Images/\" BehaviorPath=\"Behaviors/\" OnPopup=\"shown()\" OnClick=\"picked()\"></KD:KDPopMenu>", html);
         }
     }
 }

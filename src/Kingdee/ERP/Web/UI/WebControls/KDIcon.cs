@@ -232,6 +232,7 @@ namespace Kingdee.ERP.Web.UI.WebControls
 		protected override void OnInit(EventArgs e) 
 		{
 			// Needed so LoadPostData reads the hidden sticky and text fields on each postback.
+			base.OnInit(e);
 			Page.RegisterRequiresPostBack(this);
 		}
 		

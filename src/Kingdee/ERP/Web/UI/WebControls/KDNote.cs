@@ -128,6 +128,8 @@ namespace Kingdee.ERP.Web.UI.WebControls
             }
             else
             {
+                // A new document, as for the indexed zones, so an empty string clears the fixed zone.
+                this._xmlFixData = new XmlDocument();
                 if (xmlData.StartsWith("<", StringComparison.Ordinal))
                 {
                     this._xmlFixData.LoadXml(xmlData);

@@ -241,7 +241,7 @@ namespace Kingdee.ERP.Web.UI.WebControls
 			writer.WriteAttribute("id",this.ClientID);
 			writer.WriteAttribute("Enabled",this.Enabled.ToString());
 			writer.WriteAttribute("Width",this.Width.ToString());
-			writer.WriteAttribute("DataXML",this.DataXML);
+			writer.WriteAttribute("DataXML",this.DataXML,true);
 			writer.WriteAttribute("ImagePath",this.ImagePath);
 			writer.WriteAttribute("BehaviorPath",this.BehaviorPath);
 			writer.WriteAttribute("OnPopup",this.OnPopup);

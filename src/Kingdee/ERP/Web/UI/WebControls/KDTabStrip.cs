@@ -1054,8 +1054,8 @@ namespace Kingdee.ERP.Web.UI.WebControls
                 // the helper field, so the posted value matches the client state even if no tab is
                 // clicked.
                 writer.AddAttribute("onwcready", "JScript:try{" + ClientHelperID + ".value=selectedIndex}catch(e){}");
+                writer.AddAttribute("href", "javascript:" + Page.GetPostBackEventReference(this, "a"));
             }
-            writer.AddAttribute("href", "javascript:" + Page.GetPostBackEventReference(this, "a"));
 
             writer.RenderBeginTag("TSNS:TabStrip");
             writer.WriteLine();

@@ -220,6 +220,7 @@ namespace Kingdee.ERP.Web.UI.WebControls
 		{
 			// Without this, LoadPostData would not be called, because the hidden field's name is
 			// not this control's UniqueID.
+			base.OnInit(e);
 			Page.RegisterRequiresPostBack(this);
 		}
 
