@@ -31,10 +31,15 @@ void Page_Load(object s, EventArgs e) {
             Assert.DoesNotContain("value=\"ZZ\"", b.Html);
             Assert.Contains("onclick=\"window.WebForm_DoCallback(&#39;LU&#39;,1,function ReceiveServerData(arg, context){", b.Html);
             Assert.Contains("document.getElementById(&#39;LU_ctl04&#39;).value = &#39;false&#39;; }", b.Html);
+            Assert.Equal("true", Browser.HiddenFields(b.Html)["LU$ctl04"]);
             Assert.Contains("onmouseleave=\"window.WebForm_DoCallback(&#39;LU&#39;,&#39;&#39;,function ReceiveServerData(", b.Html);
 
             b.Post("LU$ctl00", "", "LU$ctl01", "", "__CALLBACKID", "LU", "__CALLBACKPARAM", "1");
             Assert.EndsWith("B20$0Banana", b.Html);
+            b.Get(page);
+            b.Post("LU$ctl00", "ZZ", "LU$ctl01", "", "LU$ctl02", "...");
+            b.Post("LU$ctl00", "B2", "LU$ctl01", "Banana", "LU$ctl04", "false");
+            Assert.DoesNotContain("id=\"divLU\"", b.Html);
         }
     }
 }

@@ -359,6 +359,8 @@ namespace WebControls.LookupData
             keyControl.RenderControl(writer);
             valueControl.RenderControl(writer);
             searchControl.RenderControl(writer);
+            // The flag goes to the client too, so the row callback's script can reset it there.
+            hiddenFieldControl.RenderControl(writer);
             writer.RenderEndTag();
             writer.RenderEndTag();
 
