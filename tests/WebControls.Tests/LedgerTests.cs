@@ -123,6 +123,30 @@ void Page_Load(object s, EventArgs e) {
         }
 
         [Fact]
+        public void LedgerInAUserControlUnderANestedFormUsesItsClientIdAndSizesTheForm()
+        {
+            File.WriteAllText(Path.Combine(PageHost.Site, "KDLedgerNested.aspx"), "<%@ Page Language=\"C#\" %>\n<script runat=\"server\">\n" +
+                "void Page_Load(object s, EventArgs e) { UserControl uc = new UserControl(); uc.ID = \"UC\"; PH.Controls.Add(uc);" +
+                " uc.Controls.Add(new Kingdee.ERP.Web.UI.WebControls.KDLedger { ID = \"LG\" }); }\n</script>\n" +
+                "<html><body><asp:PlaceHolder runat=\"server\"><form id=\"F\" runat=\"server\"><asp:PlaceHolder id=\"PH\" runat=\"server\" /></form></asp:PlaceHolder></body></html>");
+            string html = new Browser().Get("KDLedgerNested.aspx");
+            Assert.Matches("<KD:KDLedger id=\"UC_LG\"[^>]* FormatXML=\"UC_LG_fmtLdg\"", html);
+            Assert.Contains("PubPath=\"/Pub/\"", html);
+            Assert.Contains("document.F.style.width=\"100%\"", html);
+        }
+
+        [Fact]
+        public void LedgerRowsCloneWithTheirGroupAndCollectionsIgnoreAnAbsentItem()
+        {
+            Group_TR row = new Group_TR { GroupPriority = 2, TextAlign = AlignType.Right, BackGroudColor = "red" };
+            Assert.StartsWith("<TR gp='2' style='TEXT-ALIGN:Right;BACKGROUND-COLOR:red;'>", row.Clone().ToString());
+            LedgerParameterCollection parameters = new LedgerParameterCollection();
+            parameters.Add("year", "2026");
+            parameters.Remove(new LedgerParameter("month", "1"));
+            Assert.Single(parameters);
+        }
+
+        [Fact]
         public void LedgerRendersOnADesignSurfaceWithoutARequest()
         {
             KDLedger ledger = new KDLedger { ID = "L" };

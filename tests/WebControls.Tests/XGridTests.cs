@@ -9,7 +9,8 @@ namespace WebControls.Tests
         private static readonly string Page = Browser.Page("KDXGrid", @"
 <kd:KDXGrid id=""G1"" runat=""server""><kd:Header><kd:HeaderColumn CID=""code"" Caption=""Code"" /><kd:HeaderColumn CID=""name"" Caption=""Name"" /></kd:Header></kd:KDXGrid>
 <kd:KDXGrid id=""G2"" runat=""server""><kd:Header><kd:HeaderColumn CID=""code"" Caption=""Code"" /><kd:HeaderColumn CID=""name"" Caption=""Name"" /></kd:Header></kd:KDXGrid>
-<kd:KDXGrid id=""G3"" runat=""server""><kd:Header><kd:HeaderColumn CID=""v"" Caption=""Value"" /></kd:Header></kd:KDXGrid>", @"
+<kd:KDXGrid id=""G3"" runat=""server""><kd:Header><kd:HeaderColumn CID=""v"" Caption=""Value"" /></kd:Header></kd:KDXGrid>
+<kd:KDXGrid id=""G4"" runat=""server"" FuncRows=""2"" />", @"
 void Page_Load(object s, EventArgs e) {
   System.Data.DataTable t = new System.Data.DataTable(""Fruit""); t.Columns.Add(""Code""); t.Columns.Add(""Name"");
   t.Rows.Add(""A1"", ""Apple""); t.Rows.Add(""B2"", ""Banana"");
@@ -18,6 +19,7 @@ void Page_Load(object s, EventArgs e) {
     System.Data.DataSet ds = new System.Data.DataSet(); ds.Tables.Add(new System.Data.DataTable(""Other"")); ds.Tables[0].Columns.Add(""X""); ds.Tables[0].Rows.Add(""other"");
     ds.Tables.Add(t); G2.DataSource = ds; G2.TextDataMember = ""Fruit""; G2.DataBind();
     G3.DataSource = new string[] { ""x"", ""y"", ""z"" }; G3.DataBind();
+    G4.DataSource = new System.Collections.DictionaryEntry[] { new System.Collections.DictionaryEntry(""k"", null) }; G4.DataBind();
   }
   else Response.Write(""[data="" + G1.DataXml + ""][rows="" + G1.DataRows + ""][head="" + G1.Headers[0].Columns[1].Caption + ""]"");
 }");
@@ -50,6 +52,7 @@ void Page_Load(object s, EventArgs e) {
             Assert.Equal("A1,Apple,B2,Banana", Cells(fields["__HideInputData__G2"]));
             Assert.Equal("x,y,z", Cells(fields["__HideInputData__G3"]));
             Assert.Equal("3", fields["__HideInputDataRows__G3"]);
+            Assert.Matches("<ROWGROUP>\\s*</ROWGROUP>\\s*<FUNCGROUP>\\s*<FUNC>\\s*<CELL text='k'[^>]*></CELL>\\s*</FUNC>\\s*</FUNCGROUP>", fields["__HideInputData__G4"]);
         }
     }
 }

@@ -284,7 +284,7 @@ namespace Kingdee.ERP.Web.UI.WebControls
 
         public void Remove(ColGroup_Col Item)
         {
-            if (Item == null | List.Count == 0)
+            if (Item == null | !List.Contains(Item))
             {
                 return;
             }
@@ -533,13 +533,9 @@ namespace Kingdee.ERP.Web.UI.WebControls
             List.Clear();
         }
 
-        /// <summary>
-        /// The parameter type is THead_TR, not THead_TR_TD, so a cell cannot be passed here; the
-        /// call removes only what List.Remove finds equal.
-        /// </summary>
-        public void Remove(THead_TR Item)
+        public void Remove(THead_TR_TD Item)
         {
-            if (Item == null | List.Count == 0)
+            if (Item == null | !List.Contains(Item))
             {
                 return;
             }
@@ -589,12 +585,12 @@ namespace Kingdee.ERP.Web.UI.WebControls
         }
 
         /// <summary>
-        /// The new row shares the same cell objects (a shallow copy), and Height is not copied, so
-        /// the clone gets the default 26.
+        /// The new row shares the same cell objects (a shallow copy) and keeps the Height.
         /// </summary>
         public object Clone()
         {
             THead_TR tr = new THead_TR();
+            tr._height = this._height;
 
             for (int i = 0; i < this.Cells.Count; i++)
             {
@@ -721,7 +717,7 @@ namespace Kingdee.ERP.Web.UI.WebControls
 
         public void Remove(THead_TR Item)
         {
-            if (Item == null | List.Count == 0)
+            if (Item == null | !List.Contains(Item))
             {
                 return;
             }

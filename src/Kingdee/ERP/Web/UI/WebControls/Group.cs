@@ -196,13 +196,9 @@ namespace Kingdee.ERP.Web.UI.WebControls
             List.Clear();
         }
 
-        /// <summary>
-        /// The parameter type is THead_TR, not Group_TR_TD, so a cell of this collection cannot be
-        /// passed here.
-        /// </summary>
-        public void Remove(THead_TR Item)
+        public void Remove(Group_TR_TD Item)
         {
-            if (Item == null | List.Count == 0)
+            if (Item == null | !List.Contains(Item))
             {
                 return;
             }
@@ -259,6 +255,9 @@ namespace Kingdee.ERP.Web.UI.WebControls
         public object Clone()
         {
             Group_TR tr = new Group_TR();
+            tr._gp = this._gp;
+            tr._textalign = this._textalign;
+            tr._color = this._color;
 
             for (int i = 0; i < this.Cells.Count; i++)
             {
@@ -418,7 +417,7 @@ namespace Kingdee.ERP.Web.UI.WebControls
 
         public void Remove(Group_TR Item)
         {
-            if (Item == null | List.Count == 0)
+            if (Item == null | !List.Contains(Item))
             {
                 return;
             }

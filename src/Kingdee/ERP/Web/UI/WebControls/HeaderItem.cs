@@ -438,7 +438,7 @@ namespace Kingdee.ERP.Web.UI.WebControls
         /// </summary>
         public void Remove(HeaderItem Item)
         {
-            if (Item == null | List.Count == 0)
+            if (Item == null | !List.Contains(Item))
             {
                 return;
             }

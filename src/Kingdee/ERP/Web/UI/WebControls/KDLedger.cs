@@ -277,7 +277,7 @@ namespace Kingdee.ERP.Web.UI.WebControls
 				}
 				else
 				{
-					return this.ID.ToString()+"_fmtLdg";
+					return this.ClientID+"_fmtLdg";
 				}
 			}
 			set
@@ -528,9 +528,9 @@ namespace Kingdee.ERP.Web.UI.WebControls
 		{
 			get
 			{
-				if(HttpContext.Current != null)
+				if(HttpContext.Current != null && this.ViewState["PubPath"] == null)
 				{
-					string sPath = HttpContext.Current.Request.ApplicationPath+"/Pub/";
+					string sPath = VirtualPathUtility.AppendTrailingSlash(HttpContext.Current.Request.ApplicationPath)+"Pub/";
 
 					if (sPath!=null)
 						return sPath;
@@ -593,6 +593,8 @@ namespace Kingdee.ERP.Web.UI.WebControls
 		{
 			get
 			{
+				// The page's form, wherever it sits (a master page nests it); else a direct child.
+				if (this.Page.Form != null) return this.Page.Form.Name;
 				foreach(Control item in this.Page.Controls)
 				{
 					if(item is System.Web.UI.HtmlControls.HtmlForm)
@@ -1101,6 +1103,7 @@ namespace Kingdee.ERP.Web.UI.WebControls
             {
                 string sFormInitScript = "\r\n<script language=javascript>\r\n if(document." + PageFormName + ")\r\n" +
 								"{document." + PageFormName + ".style.width=\"100%\";\r\n document." + PageFormName + ".style.height=\"100%\";}\r\n</script>";
+                Page.RegisterStartupScript("FormInitScript", sFormInitScript);
             }
         }
 		#endregion
@@ -1153,7 +1156,7 @@ namespace Kingdee.ERP.Web.UI.WebControls
 			{
 				if (!(__style.ForeColor.ToKnownColor().ToString().Equals("0")))
 				{
-					ssbText.Append(" ForeColor:" + __style.ForeColor.ToKnownColor().ToString()+";");
+					ssbText.Append(" Color:" + __style.ForeColor.ToKnownColor().ToString()+";");
 				}
 			}
 			if (__style.Height.ToString() != null)
@@ -1235,7 +1238,7 @@ namespace Kingdee.ERP.Web.UI.WebControls
 				"IMPLEMENTATION = \""+BehaviorPath +"" +HTCNAME+"\" />";
 			writer.Write(__strNameSp);
 			writer.WriteBeginTag("KD:KDLedger");
-			writer.WriteAttribute("id", this.ID);
+			writer.WriteAttribute("id", this.ClientID);
 			writer.WriteAttribute("AutoPostBack", this.AutoPostBack.ToString());
 			writer.WriteAttribute("BufferMode", ((int)this.BufferMode).ToString());
 			writer.WriteAttribute("LoadModule",  this.LoadModule.ToString());

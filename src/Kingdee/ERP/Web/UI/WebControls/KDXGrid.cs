@@ -1310,6 +1310,7 @@ namespace Kingdee.ERP.Web.UI.WebControls
 		protected override void OnDataBinding(EventArgs e)
 		{
 			base.OnDataBinding (e);
+			RectifyHeaders();
 
 			PagedDataSource __pagedDataSource = new PagedDataSource();
 
@@ -1420,7 +1421,7 @@ namespace Kingdee.ERP.Web.UI.WebControls
 							string data;
 							if(__isPrimDataSouce == 0)
 							{
-								data = __props[i].GetValue(item).ToString();
+								data = Convert.ToString(__props[i].GetValue(item));
 							}
 							else
 							{
@@ -1532,7 +1533,7 @@ namespace Kingdee.ERP.Web.UI.WebControls
 							string data;
 							if(__isPrimDataSouce == 0)
 							{
-								data = __props[i].GetValue(item).ToString();
+								data = Convert.ToString(__props[i].GetValue(item));
 							}
 							else
 							{
@@ -1644,7 +1645,7 @@ namespace Kingdee.ERP.Web.UI.WebControls
 							string data;
 							if(__isPrimDataSouce == 0)
 							{
-								data = __props[i].GetValue(item).ToString();
+								data = Convert.ToString(__props[i].GetValue(item));
 							}
 							else
 							{
@@ -1705,7 +1706,8 @@ namespace Kingdee.ERP.Web.UI.WebControls
 				}
 				else
 				{
-					if(i == __dataRows - FuncRows)
+					// With fewer rows than FuncRows the first row already starts the function group.
+					if(i == __dataRows - FuncRows || i == 0)
 					{
 						__realdata.Append("\t</ROWGROUP>\r\n\t<FUNCGROUP>\r\n");
 					}
@@ -1722,7 +1724,7 @@ namespace Kingdee.ERP.Web.UI.WebControls
 					__realdata.Append("\t\t</FUNC>\r\n");
 				}
 			}
-			if(FuncRows==0)
+			if(FuncRows==0 || __dataRows==0)
 			{
 				__realdata.Append("\t</ROWGROUP>\r\n\t<FUNCGROUP>\r\n");
 			}

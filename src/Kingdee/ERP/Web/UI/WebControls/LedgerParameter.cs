@@ -133,7 +133,7 @@ namespace Kingdee.ERP.Web.UI.WebControls
         /// </summary>
         public void Remove(LedgerParameter Item)
         {
-            if (Item == null | List.Count == 0)
+            if (Item == null | !List.Contains(Item))
             {
                 return;
             }
