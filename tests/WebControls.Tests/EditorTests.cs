@@ -60,10 +60,12 @@ namespace WebControls.Tests
             Assert.Equal(bar.DataXML, cancelled);
         }
 
-        /// <summary>Opens <paramref name="opened"/> with Open and writes it to a new file with Save As.</summary>
+        /// <summary>Opens a file that is not XML (ignored), then <paramref name="opened"/> with Open, and writes it to a new file with Save As.</summary>
         private static string OpenAndSaveAs(Form form, string opened)
         {
             string saved = TempFile();
+            PropertyGrid.Answer("Open", TempFile("<ToolBarData>"));
+            PropertyGrid.Click(form, "btnOpen");
             PropertyGrid.Answer("Open", opened);
             PropertyGrid.Click(form, "btnOpen");
             PropertyGrid.Answer("Save", saved);
@@ -108,7 +110,7 @@ namespace WebControls.Tests
         {
             KDTreeView tree = new KDTreeView();
             tree.DataXML = "<ToolBarData><MenuItem Text='Root' ID='r'><MenuItem Text='Gone' ID='g' /></MenuItem></ToolBarData>";
-            string opened = TempFile("<ToolBarData><MenuItem Text='File' ID='f' Src='f.gif'><MenuItem Text='Leaf' ID='l' /></MenuItem></ToolBarData>");
+            string opened = TempFile("<ToolBarData><!-- menu --><MenuItem Text='File' ID='f' Src='f.gif'><MenuItem Text='Leaf' ID='l' /> </MenuItem></ToolBarData>");
             object edited = PropertyGrid.Edit(tree, "DataXML", form =>
             {
                 TreeView view = PropertyGrid.Find<TreeView>(form, "tvTreeView");

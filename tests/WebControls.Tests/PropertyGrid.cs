@@ -82,7 +82,7 @@ namespace WebControls.Tests
         }
 
         /// <summary>
-        /// Shows the dialog and lets the test work it. What the dialog's loop catches is thrown here,
+        /// Shows the dialog and lets the test work it. What the user's steps or the dialog's loop throw is thrown here,
         /// except Mono's own unimplemented designer parts (its property grid paints a BoundField's
         /// DataField through one), which a designer host's handler also leaves alone.
         /// </summary>
@@ -93,7 +93,8 @@ namespace WebControls.Tests
             {
                 if (!(e.Exception is NotImplementedException) && failure == null) failure = e.Exception;
             };
-            dialog.Shown += delegate { dialog.BeginInvoke(new Action(() => _user(dialog))); };
+            // Mono keeps what a BeginInvoke callback throws for EndInvoke, so the user's own failure is caught here.
+            dialog.Shown += delegate { dialog.BeginInvoke(new Action(() => { try { _user(dialog); } catch (Exception e) { failure = e; dialog.Close(); } })); };
             Application.ThreadException += record;
             try
             {

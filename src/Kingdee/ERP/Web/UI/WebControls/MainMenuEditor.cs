@@ -157,13 +157,20 @@ namespace Kingdee.ERP.Web.UI.WebControls
             this.openFileDlg.Filter = "XML 文件|*.xml";
             if (this.openFileDlg.ShowDialog() == DialogResult.OK)
             {
-                this.DataFileName = this.openFileDlg.FileName;
-                // The tree is cleared before loading, so the file replaces the current menu
-                // instead of merging with it. A malformed file throws from Load after the tree is
-                // already emptied.
-                this.tvMainMenu.Nodes.Clear();
+                // The tree is cleared after a good load, so the file replaces the current menu
+                // instead of merging with it. A malformed file leaves the menu and file name as
+                // they were.
                 XmlDocument xmlDom = new XmlDocument();
-                xmlDom.Load(this.openFileDlg.FileName);
+                try
+                {
+                    xmlDom.Load(this.openFileDlg.FileName);
+                }
+                catch
+                {
+                    return;
+                }
+                this.DataFileName = this.openFileDlg.FileName;
+                this.tvMainMenu.Nodes.Clear();
                 this.OpenData(xmlDom);
             }
         }
@@ -512,9 +519,8 @@ namespace Kingdee.ERP.Web.UI.WebControls
                 return false;
             }
             string[] strArray = this.tvMainMenu.SelectedNode.Tag.ToString().Split(new char[] { '|' });
-            // Only the stored ID is trimmed, so an ID typed with extra spaces does not match and
-            // falls through to the duplicate check.
-            return ((strArray.Length > 0) && (strArray[0].Trim() == sID));
+            // Both IDs are trimmed, as CheckID trims them, so extra spaces still match the node.
+            return ((strArray.Length > 0) && (strArray[0].Trim() == sID.Trim()));
         }
 
         private void MainMenuEditor_Load(object sender, EventArgs e)

@@ -28,6 +28,7 @@ namespace Kingdee.ERP.Web.UI.WebControls
                 {
                     value = ((KDMainMenu)context.Instance).DataXML;
                 }
+                dlg.Dispose();
             }
             return value;
         }

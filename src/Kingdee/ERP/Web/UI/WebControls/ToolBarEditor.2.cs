@@ -151,10 +151,12 @@ namespace Kingdee.ERP.Web.UI.WebControls
 				XmlDocument doc=new XmlDocument();
 				try
 				{
-					// Parse errors are swallowed, so malformed XML leaves the document empty.
+					// Parse errors are swallowed, so malformed XML leaves the document empty and the
+					// list too.
 					doc.LoadXml(DataXML);
 				}
 				catch{}
+				if(doc.DocumentElement!=null)
 				foreach( XmlNode node in doc.DocumentElement)
 				{
 					string txt=(node.Attributes["Text"]!=null)?node.Attributes["Text"].Value:"";
@@ -177,9 +179,8 @@ namespace Kingdee.ERP.Web.UI.WebControls
 
 		private void btnAddItem_Click(object sender, System.EventArgs e)
 		{
-			// Five values make sub-items 0-4, so a new row has no index 5. ShowType is empty and 是
-			// sits where ShowType is read.
-			lvItems.Items.Add(new ListViewItem(new string[5]{"NewItem","","","","是"}));
+			// Six values make sub-items 0-5, as a loaded row has: ShowType is empty and Enable is 是.
+			lvItems.Items.Add(new ListViewItem(new string[6]{"NewItem","","","","","是"}));
 		}
 
 		private void btnDelItem_Click(object sender, System.EventArgs e)
@@ -190,6 +191,7 @@ namespace Kingdee.ERP.Web.UI.WebControls
 			{
 				if(!item.Selected)
 				{
+					i++;
 					continue;
 				}
 				list.Add(i);
@@ -250,8 +252,8 @@ namespace Kingdee.ERP.Web.UI.WebControls
 					ListViewItem item2=lvItems.Items[i+1];
 					item1.Remove();
 					item2.Remove();
-					lvItems.Items.Insert(i,item1);
-					lvItems.Items.Insert(i+1,item2);
+					lvItems.Items.Insert(i,item2);
+					lvItems.Items.Insert(i+1,item1);
 				}
 			}
 		}
@@ -259,6 +261,7 @@ namespace Kingdee.ERP.Web.UI.WebControls
 		private void btnOk_Click(object sender, System.EventArgs e)
 		{
 			XmlDocument doc=new XmlDocument();
+			doc.AppendChild(doc.CreateElement("ToolBarData"));
 			foreach(ListViewItem item in lvItems.Items)
 			{
 				// Every row becomes a ToolBarItem. Empty cells produce no attribute, so blank

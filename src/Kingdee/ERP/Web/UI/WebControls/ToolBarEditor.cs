@@ -481,17 +481,24 @@ namespace Kingdee.ERP.Web.UI.WebControls
         {
             if (this.dlgOpen.ShowDialog() == DialogResult.OK)
             {
-                this.__FileName = this.dlgOpen.FileName;
-                // The tree is cleared before the load, so if the file cannot be parsed the tree
-                // stays empty.
-                this.tvToolBar.Nodes.Clear();
                 XmlDocument dom = new XmlDocument();
                 // With a null resolver, external DTDs and entities are not fetched while the file
                 // loads.
                 dom.XmlResolver = null;
-                dom.Load(this.dlgOpen.FileName);
+                // A file that cannot be read or parsed is ignored, as unparseable DataXML is on
+                // load: the tree and the file name stay as they were.
+                try
+                {
+                    dom.Load(this.dlgOpen.FileName);
+                }
+                catch
+                {
+                    dom = null;
+                }
                 if (dom != null)
                 {
+                    this.__FileName = this.dlgOpen.FileName;
+                    this.tvToolBar.Nodes.Clear();
                     this.OpenData(dom);
                 }
             }
@@ -1037,7 +1044,7 @@ namespace Kingdee.ERP.Web.UI.WebControls
                 return false;
             }
             string[] s = this.tvToolBar.SelectedNode.Tag.ToString().Split('|');
-            return (s.Length > 0 && s[0].Trim() == sID);
+            return (s.Length > 0 && s[0].Trim() == sID.Trim());
             
         }
         #endregion

@@ -39,6 +39,7 @@ namespace Kingdee.ERP.Web.UI.WebControls
 				{
 					value=((KDToolBar)context.Instance).DataXML;
 				}
+				f.Dispose();
 			} 
 			return value;
 		}

@@ -393,15 +393,22 @@ namespace Kingdee.ERP.Web.UI.WebControls
 		{
 			if(dlgOpen.ShowDialog() == DialogResult.OK)
 			{
-				__FileName = dlgOpen.FileName;
-				tvTreeView.Nodes.Clear();
 				XmlDocument xmlDom = new XmlDocument();
 				// With no resolver, external DTDs and entities in the chosen file are not fetched.
 				xmlDom.XmlResolver = null;
-				xmlDom.Load(dlgOpen.FileName);
+				// A file that cannot be read or parsed is ignored: the tree and the file name stay.
+				try
+				{
+					xmlDom.Load(dlgOpen.FileName);
+				}
+				catch
+				{
+					xmlDom = null;
+				}
 				if(xmlDom != null)
 				{
-					
+					__FileName = dlgOpen.FileName;
+					tvTreeView.Nodes.Clear();
 					OpenData(xmlDom);
 				}
 			}
@@ -416,6 +423,8 @@ namespace Kingdee.ERP.Web.UI.WebControls
 			// by AddSubNode.
 			foreach(XmlNode tmp in xmlDom.DocumentElement.ChildNodes)
 			{
+				// Comments and text between the menu elements have no attributes and no node.
+				if(tmp.NodeType != XmlNodeType.Element) continue;
 
 				TreeNode tmpNode = new TreeNode();
 				if(tmp.Attributes["Text"] != null)
@@ -444,6 +453,7 @@ namespace Kingdee.ERP.Web.UI.WebControls
 		{
 			foreach(XmlNode tmp in xmlnode.ChildNodes)
 			{
+				if(tmp.NodeType != XmlNodeType.Element) continue;
 
 				TreeNode tmpNode = new TreeNode();
 				if(tmp.Attributes["Text"] != null)

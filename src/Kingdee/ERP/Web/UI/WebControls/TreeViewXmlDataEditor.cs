@@ -41,6 +41,7 @@ namespace Kingdee.ERP.Web.UI.WebControls
                     // instance type throws here.
                     value = ((KDTreeView)context.Instance).DataXML;
                 }
+                te.Dispose();
             }
             return value;
         }

@@ -209,11 +209,11 @@ namespace Kingdee.ERP.Web.UI.WebControls
 			IWindowsFormsEditorService wfes = (IWindowsFormsEditorService)this.GetService(typeof(IWindowsFormsEditorService));
 			MessageBox.Show((wfes==null).ToString());
 
-            //Create an editor for the specified type 
-            ArrayEditor editor = new ArrayEditor(typeof(HeaderCollection));
+            //Create an editor for the specified type; HeaderCollection is a list, not an array
+            CollectionEditor editor = new CollectionEditor(typeof(HeaderCollection));
 
-            //Open the collection editor for this parent instance
-            editor.EditValue(servProvider, __grid.Headers);
+            //Open the collection editor for this parent instance and keep what it returns
+            __grid.Headers = (HeaderCollection)editor.EditValue(servProvider, __grid.Headers);
 
             ITypeDescriptorContext context = (ITypeDescriptorContext)this.GetService(typeof(ITypeDescriptorContext));
 			MessageBox.Show((context == null).ToString());
