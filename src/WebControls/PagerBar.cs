@@ -89,7 +89,7 @@ namespace WebControls
 			{
 				// PageCount rounds up, so 25 records at 10 per page gives 3 pages, and 0 records
 				// gives 0 pages, as does a PageSize of 0.
-				return PageSize > 0 ? (int)Math.Ceiling((double)RecordCount / (double)PageSize) : 0;
+				return PageSize > 0 ? (int)Math.Ceiling((double)RecordCount / PageSize) : 0;
 			}
 		}
 		#endregion

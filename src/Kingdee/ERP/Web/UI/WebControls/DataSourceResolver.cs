@@ -32,7 +32,7 @@ namespace Kingdee.ERP.Web.UI.WebControls
 				IList array1 = enumerable as IList;
 				if ((array1 != null) && ((array1 is ITypedList)))
 				{
-					ITypedList list1 = (ITypedList) ((IList) array1);
+					ITypedList list1 = (ITypedList) array1;
 					PropertyDescriptorCollection descriptors1 = list1.GetItemProperties(new PropertyDescriptor[0]);
 					if ((descriptors1 != null) && (descriptors1.Count != 0))
 					{

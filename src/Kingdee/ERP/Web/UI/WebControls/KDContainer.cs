@@ -363,7 +363,7 @@ namespace Kingdee.ERP.Web.UI.WebControls
 		{
 			// Alpha is dropped and each channel is formatted separately. For example, ARGB
 			// FF1E90FF gives "#1E90FF".
-			return "#" + Dec2Hex((int.Parse( cc.ToArgb().ToString()) & 0xff0000)>>16) + Dec2Hex((int.Parse( cc.ToArgb().ToString()) & 0xff00)>>8) + Dec2Hex(int.Parse( cc.ToArgb().ToString()) & 0xff);
+			return "#" + Dec2Hex((cc.ToArgb() & 0xff0000)>>16) + Dec2Hex((cc.ToArgb() & 0xff00)>>8) + Dec2Hex(cc.ToArgb() & 0xff);
 		}
 	}
 

@@ -39,7 +39,7 @@ namespace Kingdee.ERP.Web.UI.WebControls {
 		private DateTime __minDate=DateTime.Parse("1800-1-1");
 		private DateTime __defaultDate=DateTime.Today;
 
-		private Font __defaultFont=new Font("宋体",(float)9);
+		private Font __defaultFont=new Font("宋体",9);
 		private Color __defaultDateHeadBColor=Color.FromArgb(118,162,222);
 		private Color __defaultDateHeadColor=Color.White;
 

@@ -46,8 +46,8 @@ namespace Kingdee.ERP.Web.UI.WebControls
 
 		public KDDropDownList(): base(System.Web.UI.HtmlTextWriterTag.Span)
 		{
-			__defaultBorderColor	= System.Drawing.Color.FromArgb((int)(127L),(int)(157L),(int)(185L));	//灰蓝色
-			__defaultSelectedColor	= System.Drawing.Color.FromArgb((int)(73L),(int)(137L),(int)(208L));	//蓝色
+			__defaultBorderColor	= System.Drawing.Color.FromArgb(127,157,185);	//灰蓝色
+			__defaultSelectedColor	= System.Drawing.Color.FromArgb(73,137,208);	//蓝色
 			__defaultFont			= new System.Drawing.Font("宋体",9.0f); 											//九号宋体		
 			__defaultHtcPath		= "Behaviors/";																			//缺省的行为路径,"Behaviors"
 			__defaultImagePath		= "Images/";																		//缺省的图片路径,"Images",但在使用前后会被session["ImagePath"]的值覆盖
@@ -65,8 +65,8 @@ namespace Kingdee.ERP.Web.UI.WebControls
 		//从SerializationInfo中重构一个下拉列表
 		public KDDropDownList(SerializationInfo info,StreamingContext c): base(System.Web.UI.HtmlTextWriterTag.Span)
 		{
-			__defaultBorderColor	= System.Drawing.Color.FromArgb((int)(127L),(int)(157L),(int)(185L));	//灰蓝色
-			__defaultSelectedColor	= System.Drawing.Color.FromArgb((int)(73L),(int)(137L),(int)(208L));	//蓝色
+			__defaultBorderColor	= System.Drawing.Color.FromArgb(127,157,185);	//灰蓝色
+			__defaultSelectedColor	= System.Drawing.Color.FromArgb(73,137,208);	//蓝色
 			__defaultFont			= new System.Drawing.Font("宋体",9.0f); 											//九号宋体		
 			__defaultHtcPath		= "Behaviors/";																			//缺省的行为路径,"Behaviors"
 			__defaultImagePath		= "Images/";																		//缺省的图片路径,"Images",但在使用前后会被session["ImagePath"]的值覆盖

@@ -296,7 +296,7 @@ namespace Kingdee.ERP.Web.UI.WebControls
 			{
 				return strb;
 			}
-			int n = (int)(ii / 16);
+			int n = ii / 16;
 			switch (n)
 			{
 				case 0 :

@@ -373,31 +373,31 @@ namespace Kingdee.ERP.Web.UI.WebControls {
 					output.AddAttribute( "nowrap" , "true" );
 					output.RenderBeginTag( HtmlTextWriterTag.Td );
 					if( RequireChange )
-						output.AddAttribute( "src1" , ItemImagesPath + ((XmlNode)xn.Attributes[ "Src" ]).Value );
+						output.AddAttribute( "src1" , ItemImagesPath + xn.Attributes[ "Src" ].Value );
 					else
-						output.AddAttribute( "src" , ItemImagesPath + ((XmlNode)xn.Attributes[ "Src" ]).Value );
+						output.AddAttribute( "src" , ItemImagesPath + xn.Attributes[ "Src" ].Value );
 					if( xn.Attributes[ "ToolTip" ] != null )
-						output.AddAttribute( "title" , ((XmlNode)xn.Attributes[ "ToolTip" ]).Value );
+						output.AddAttribute( "title" , xn.Attributes[ "ToolTip" ].Value );
 					output.RenderBeginTag( HtmlTextWriterTag.Img );
 					output.RenderEndTag();
 					output.RenderEndTag();
 					output.AddAttribute( "Class" , "KDToolBar_Button_Text" );
 					output.AddAttribute( "nowrap" , "true" );
-					output.AddAttribute( "CID" , ((XmlNode)xn.Attributes[ "ID" ]).Value );
+					output.AddAttribute( "CID" , xn.Attributes[ "ID" ].Value );
 					// Each button cell carries its own postback script in "SEvent". The click
 					// raises RaisePostBackEvent with this ID.
-					output.AddAttribute( "SEvent" , this.Page.GetPostBackEventReference( this , (( XmlNode)xn.Attributes[ "ID" ]).Value ) );
+					output.AddAttribute( "SEvent" , this.Page.GetPostBackEventReference( this , xn.Attributes[ "ID" ].Value ) );
 					if( xn.Attributes[ "ToolTip" ] != null ) 
 					{
-						output.AddAttribute( "ToolTip" , ((XmlNode)xn.Attributes[ "ToolTip" ]).Value );
-						output.AddAttribute( "title" , ((XmlNode)xn.Attributes[ "ToolTip" ]).Value );
+						output.AddAttribute( "ToolTip" , xn.Attributes[ "ToolTip" ].Value );
+						output.AddAttribute( "title" , xn.Attributes[ "ToolTip" ].Value );
 					}
 
 					output.RenderBeginTag( HtmlTextWriterTag.Td );
 					
 					// Text is written without HTML encoding, so markup in the "Text" attribute
 					// reaches the page as is.
-					output.Write ( ((XmlNode)xn.Attributes[ "Text" ]).Value );
+					output.Write ( xn.Attributes[ "Text" ].Value );
 					output.RenderEndTag();
 					output.AddAttribute( "nowrap" , "true" );
 					// Any child node, including whitespace or comment nodes if the document keeps
@@ -411,7 +411,7 @@ namespace Kingdee.ERP.Web.UI.WebControls {
 						{
 							// The value is lowercased before output, so "True" and "true" reach
 							// the client alike.
-							output.AddAttribute( "SingleMode" , ((XmlNode)xn.Attributes[ "SingleMode" ]).Value.ToLower() );
+							output.AddAttribute( "SingleMode" , xn.Attributes[ "SingleMode" ].Value.ToLower() );
 						}
 						output.RenderBeginTag( HtmlTextWriterTag.Td );
 						output.AddAttribute( "src" , ImagesPath + "toolbar_group_btn.gif" );
@@ -455,20 +455,20 @@ namespace Kingdee.ERP.Web.UI.WebControls {
 								if( xxn.Attributes[ "Src" ] != null ) 
 								{
 									if( xxn.Attributes[ "ToolTip" ] != null )
-										output.AddAttribute( "title" , ((XmlNode)xxn.Attributes[ "ToolTip" ]).Value );
-									output.AddAttribute( "src" , ItemImagesPath + ((XmlNode)xxn.Attributes[ "Src" ]).Value );
+										output.AddAttribute( "title" , xxn.Attributes[ "ToolTip" ].Value );
+									output.AddAttribute( "src" , ItemImagesPath + xxn.Attributes[ "Src" ].Value );
 									output.RenderBeginTag( HtmlTextWriterTag.Img );
 									output.RenderEndTag();
 								}
 								output.RenderEndTag();
 								output.AddAttribute( "Class" , "KDToolBar_Button_Sub_Text" );
-								output.AddAttribute( "CID" , ((XmlNode)xxn.Attributes[ "ID" ]).Value );
+								output.AddAttribute( "CID" , xxn.Attributes[ "ID" ].Value );
 								output.AddAttribute( "nowrap" , "true" );
-								output.AddAttribute( "SEvent" , this.Page.GetPostBackEventReference( this , (( XmlNode)xxn.Attributes[ "ID" ]).Value ) );
+								output.AddAttribute( "SEvent" , this.Page.GetPostBackEventReference( this , xxn.Attributes[ "ID" ].Value ) );
 								if( xxn.Attributes[ "ToolTip" ] != null )
-									output.AddAttribute( "title" , ((XmlNode)xxn.Attributes[ "ToolTip" ]).Value );
+									output.AddAttribute( "title" , xxn.Attributes[ "ToolTip" ].Value );
 								output.RenderBeginTag( HtmlTextWriterTag.Td );
-								output.Write ( ((XmlNode)xxn.Attributes["Text"]).Value );
+								output.Write ( xxn.Attributes["Text"].Value );
 								output.RenderEndTag();
 								output.RenderEndTag();
 							}

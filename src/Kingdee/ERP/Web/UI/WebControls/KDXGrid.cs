@@ -1215,13 +1215,13 @@ namespace Kingdee.ERP.Web.UI.WebControls
 				while(__colDefn != null)
 				{
 					HeaderColumn __c = __h.Columns.Add();
-					__c.CID = ((XmlNode)__colDefn.Attributes["id"]).Value;
-					__c.Caption = ((XmlNode)__colDefn.Attributes["caption"]).Value;
-					__c.Type = this.StrToColumnType(((XmlNode)__colDefn.Attributes["type"]).Value);
-					__c.Param = ((XmlNode)__colDefn.Attributes["param"]).Value;
-					__c.DefaultFunc = ((XmlNode)__colDefn.Attributes["func"]).Value;
-					__c.HeadStyle = ((XmlNode)__colDefn.Attributes["headstyle"]).Value;
-					__c.CellStyle = ((XmlNode)__colDefn.Attributes["cellstyle"]).Value;
+					__c.CID = __colDefn.Attributes["id"].Value;
+					__c.Caption = __colDefn.Attributes["caption"].Value;
+					__c.Type = this.StrToColumnType(__colDefn.Attributes["type"].Value);
+					__c.Param = __colDefn.Attributes["param"].Value;
+					__c.DefaultFunc = __colDefn.Attributes["func"].Value;
+					__c.HeadStyle = __colDefn.Attributes["headstyle"].Value;
+					__c.CellStyle = __colDefn.Attributes["cellstyle"].Value;
 
 					__colDefn = __colDefn.NextSibling;
 				}
