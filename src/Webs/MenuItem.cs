@@ -55,8 +55,7 @@ namespace Webs
 		}
 		protected override string GetOverScript()			
 		{
-			string tscript="parent.__ToolBar_MenuOver(this);";
-			return tscript;
+			return "parent.__ToolBar_MenuOver(this);";
 		}
 		protected override string  GetMoverScript()	
 		{

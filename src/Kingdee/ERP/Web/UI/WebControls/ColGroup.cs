@@ -188,10 +188,9 @@ namespace Kingdee.ERP.Web.UI.WebControls
         public ColGroup_Col Add(ColGroup_Col Item)
         {
             if (Item == null) return null;
-            ColGroup_Col item = Item;
-            List.Add(item);
+            List.Add(Item);
             __recordCount += 1;
-            return item;
+            return Item;
         }
 
         public ColGroup_Col Add(int Width, AlignType TextAlign)
@@ -507,10 +506,9 @@ namespace Kingdee.ERP.Web.UI.WebControls
         public THead_TR_TD Add(THead_TR_TD Item)
         {
             if (Item == null) return null;
-            THead_TR_TD item = Item;
-            List.Add(item);
+            List.Add(Item);
             __recordCount += 1;
-            return item;
+            return Item;
         }
 
         /// <summary>
@@ -689,10 +687,9 @@ namespace Kingdee.ERP.Web.UI.WebControls
         public THead_TR Add(THead_TR Item)
         {
             if (Item == null) return null;
-            THead_TR item = Item;
-            List.Add(item);
+            List.Add(Item);
             __recordCount += 1;
-            return item;
+            return Item;
         }
 
         /// <summary>

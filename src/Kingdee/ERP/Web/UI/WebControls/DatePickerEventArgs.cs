@@ -36,11 +36,10 @@ namespace Kingdee.ERP.Web.UI.WebControls
 			{
 				localDate = DateTime.Parse(dateString);
 			}
-			catch(SystemException ex)
+			catch(SystemException)
 			{
                 // The message is replaced with one that names the rejected input.
-                ex = new ArgumentException("The Argument: " + dateString + " can not parse to the DateTime type!");
-				throw ex;
+                throw new ArgumentException("The Argument: " + dateString + " can not parse to the DateTime type!");
 			}
 			localDateString = localDate.ToShortDateString();
 			

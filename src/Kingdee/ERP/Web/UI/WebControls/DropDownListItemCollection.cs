@@ -43,16 +43,15 @@ namespace Kingdee.ERP.Web.UI.WebControls
             if(Item == null)
                 return null;
 
-            DropDownListItem aItem = Item;
-            if(aItem.Text == null || aItem.Text == "")
+            if(Item.Text == null || Item.Text == "")
             {
                 string itemText = "Item" + __recordCount.ToString();
-                aItem.Text = itemText;
+                Item.Text = itemText;
             }
-            this.List.Add(aItem);
+            this.List.Add(Item);
             __recordCount ++;
 
-            return aItem;
+            return Item;
         }
         public DropDownListItem Add(string ItemText)
         {

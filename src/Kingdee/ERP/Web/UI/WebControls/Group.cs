@@ -125,10 +125,9 @@ namespace Kingdee.ERP.Web.UI.WebControls
         public Group_TR_TD Add(Group_TR_TD Item)
         {
             if (Item == null) return null;
-            Group_TR_TD item = Item;
-            List.Add(item);
+            List.Add(Item);
             __recordCount += 1;
-            return item;
+            return Item;
         }
 
         public Group_TR_TD Add(StatTypes StatType, string BackColor, AlignType TextAlign)
@@ -369,10 +368,9 @@ namespace Kingdee.ERP.Web.UI.WebControls
         public Group_TR Add(Group_TR Item)
         {
             if (Item == null) return null;
-            Group_TR item = Item;
-            List.Add(item);
+            List.Add(Item);
             __recordCount += 1;
-            return item;
+            return Item;
         }
 
         public Group_TR Add(int GroupPriority, string BackColor, AlignType TextAlign)

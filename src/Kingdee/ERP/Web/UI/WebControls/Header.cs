@@ -28,9 +28,8 @@ namespace Kingdee.ERP.Web.UI.WebControls
 			{
 				return null;
 			}
-			Header Item = (Header)header;
-			this.List.Add(Item);
-			return Item;
+			this.List.Add(header);
+			return header;
 		}
 
 		/// <summary>
@@ -150,15 +149,14 @@ namespace Kingdee.ERP.Web.UI.WebControls
 			{ 
 				return null; 
 			} 
-			HeaderColumn Item = (HeaderColumn) column; 
 			string caption = "Column" + __recordCount.ToString();
-			if (Item.Caption == "")
+			if (column.Caption == "")
 			{
-				Item.Caption = caption;
+				column.Caption = caption;
 			}
-			this.List.Add(Item); 
+			this.List.Add(column); 
 			__recordCount++;
-			return Item;
+			return column;
 		} 
 
 		/// <summary>

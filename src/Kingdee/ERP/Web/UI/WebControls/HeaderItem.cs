@@ -295,10 +295,9 @@ namespace Kingdee.ERP.Web.UI.WebControls
         public HeaderItem Add(HeaderItem Item)
         {
             if (Item == null) return null;
-            HeaderItem item = Item;
-            List.Add(item);
+            List.Add(Item);
             __recordCount += 1;
-            return item;
+            return Item;
         }
 
         /// <summary>

@@ -96,7 +96,6 @@ namespace Kingdee.ERP.Web.UI.WebControls
 					p = props[sie.Name.Substring(5)];
 					if(p != null)
 					{
-						string name = sie.Name.Substring(5);
 						string v = (string)sie.Value;
 						// A trailing "%" means a percentage parsed as double; anything else must
 						// be a whole number of pixels, and a value like "12.5" throws.

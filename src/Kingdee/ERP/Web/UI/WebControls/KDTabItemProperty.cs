@@ -23,9 +23,8 @@ namespace Kingdee.ERP.Web.UI.WebControls
             if (Item == null)
                 return null;
 
-            KDTabItemProperty myItem = Item;
-            this.List.Add(myItem);
-            return myItem;
+            this.List.Add(Item);
+            return Item;
         }
 
         /// <summary>

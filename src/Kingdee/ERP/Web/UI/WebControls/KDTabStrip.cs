@@ -788,9 +788,7 @@ namespace Kingdee.ERP.Web.UI.WebControls
             // element, so this whole block must stay before that call.
             AddAttributesToRender(writer);
 
-            int oSelectedIndex = SelectedIndex;
-
-            writer.AddAttribute("selectedIndex", oSelectedIndex.ToString());
+            writer.AddAttribute("selectedIndex", SelectedIndex.ToString());
             writer.AddAttribute("hiddenName", HiddenID);
             writer.AddAttribute("imagePath", ImagePath);
             writer.AddAttribute("behaviorPath", BehaviorPath);
@@ -1111,15 +1109,14 @@ namespace Kingdee.ERP.Web.UI.WebControls
         /// </summary>
         public void DeleteItem(int indexToDelete)
         {
-            int index = indexToDelete;
             if (TabStripModel.ToString() == "MainTabStrip")
             {
                 // In MainTabStrip mode, index 0 is never removed, because Render styles item 0 as
                 // the fixed left cap of the strip.
-                if (index > 0)
+                if (indexToDelete > 0)
                 {
-                    Items.RemoveAt(2 * index + 1);
-                    Items.RemoveAt(2 * index);
+                    Items.RemoveAt(2 * indexToDelete + 1);
+                    Items.RemoveAt(2 * indexToDelete);
                 }
             }
             else
@@ -1131,15 +1128,15 @@ namespace Kingdee.ERP.Web.UI.WebControls
                     // For index 0, slot 1 is removed twice: the first call takes item 1, and the
                     // second takes the item that moved down into slot 1. This leaves item 0 in
                     // place as the leading element.
-                    if (index == 0)
+                    if (indexToDelete == 0)
                     {
                         Items.RemoveAt(1);
                         Items.RemoveAt(1);
                     }
                     else
                     {
-                        Items.RemoveAt(2 * index + 1);
-                        Items.RemoveAt(2 * index);
+                        Items.RemoveAt(2 * indexToDelete + 1);
+                        Items.RemoveAt(2 * indexToDelete);
                     }
                 }
             }
@@ -1151,8 +1148,6 @@ namespace Kingdee.ERP.Web.UI.WebControls
         /// </summary>
         public void AddItem(int index, string tabText)
         {
-            int curIndex = index;
-
             Tab tab = new Tab();
 
             // The full caption is kept as the tooltip because AbbreviateText may shorten Text at
@@ -1163,19 +1158,19 @@ namespace Kingdee.ERP.Web.UI.WebControls
 
             tab.Text = tabText;
             //数目相同时候用Add,否则用插入,减少运算量.
-            if (curIndex == (Items.NumTabs))
+            if (index == (Items.NumTabs))
             {
 
-                Items.AddAt(2 * curIndex, sep);
-                Items.AddAt(2 * curIndex + 1, tab);
+                Items.AddAt(2 * index, sep);
+                Items.AddAt(2 * index + 1, tab);
             }
             else
             {
                 // Both inserts use the same position. The tab inserted second pushes the separator
                 // one slot up, so the result is tab then separator. For example, index 1 puts the
                 // tab at 3 and the separator at 4.
-                Items.AddAt(2 * curIndex + 1, sep);
-                Items.AddAt(2 * curIndex + 1, tab);
+                Items.AddAt(2 * index + 1, sep);
+                Items.AddAt(2 * index + 1, tab);
             }
         }
 

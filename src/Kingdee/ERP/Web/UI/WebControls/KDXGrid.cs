@@ -581,14 +581,13 @@ namespace Kingdee.ERP.Web.UI.WebControls
 		private void InitGrid()
 		{
 			#region Initialize new sub-controls
-			Table __t = new Table();
-			__t.CellPadding = 0;
-			__t.CellSpacing = 0;
-			__t.Width = Unit.Percentage(100);
-			__t.Height = Unit.Percentage(100);
-			__t.Style.Add("border-style", "none");
-			__t.Style.Add("table-layout", "fixed");
-			Table __upperTable = __t;
+			Table __upperTable = new Table();
+			__upperTable.CellPadding = 0;
+			__upperTable.CellSpacing = 0;
+			__upperTable.Width = Unit.Percentage(100);
+			__upperTable.Height = Unit.Percentage(100);
+			__upperTable.Style.Add("border-style", "none");
+			__upperTable.Style.Add("table-layout", "fixed");
 
 			TableRow __row = new TableRow();
 			TableRow __upperRow = new TableRow();

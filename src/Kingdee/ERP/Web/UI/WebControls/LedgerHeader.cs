@@ -109,10 +109,9 @@ namespace Kingdee.ERP.Web.UI.WebControls
 			if(header == null)
 			    return null ;
 			
-			LedgerHeader newHeader=	header;
-			base.List.Add(newHeader);
+			base.List.Add(header);
 			this.__rowCount++;
-			return newHeader;
+			return header;
 		}
 		/// <summary>
 		/// 表头索引

@@ -92,10 +92,9 @@ namespace Kingdee.ERP.Web.UI.WebControls
         public LedgerParameter Add(LedgerParameter Item)
         {
             if (Item == null) return null;
-            LedgerParameter item = Item;
-            List.Add(item);
+            List.Add(Item);
             __recordCount += 1;
-            return item;
+            return Item;
         }
 
         public LedgerParameter Add(string Name, string Value)

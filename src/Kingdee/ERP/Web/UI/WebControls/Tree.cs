@@ -80,8 +80,7 @@ namespace Kingdee.ERP.Web.UI.WebControls
         {
             // A null item is not added and the count does not change. The caller gets null back.
             if (Item == null) { return null; }
-            Tree _Item = Item;
-            this.List.Add(_Item);
+            this.List.Add(Item);
             __recordCount++;
             return Item;
         }
