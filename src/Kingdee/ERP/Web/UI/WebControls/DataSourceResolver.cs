@@ -22,39 +22,38 @@ namespace Kingdee.ERP.Web.UI.WebControls
 			IListSource listSource = dataSource as IListSource;
 			if (listSource != null)
 			{
-				IList enumerable = listSource.GetList(); 
+				IList list = listSource.GetList(); 
 				// A list that is not a collection of lists is returned directly.
 				if (listSource.ContainsListCollection == false)
 				{
-					return enumerable;
+					return list;
 				}
 
-				IList array1 = enumerable as IList;
-				if ((array1 != null) && ((array1 is ITypedList)))
+				if ((list != null) && ((list is ITypedList)))
 				{
-					ITypedList list1 = (ITypedList) array1;
-					PropertyDescriptorCollection descriptors1 = list1.GetItemProperties(new PropertyDescriptor[0]);
-					if ((descriptors1 != null) && (descriptors1.Count != 0))
+					ITypedList typedList = (ITypedList) list;
+					PropertyDescriptorCollection descriptors = typedList.GetItemProperties(new PropertyDescriptor[0]);
+					if ((descriptors != null) && (descriptors.Count != 0))
 					{
-						PropertyDescriptor descriptor1 = null;
+						PropertyDescriptor descriptor = null;
 						// An empty data member selects the first list property.
 						if ((dataMember == null) || (dataMember.Length == 0))
 						{
-							descriptor1 = descriptors1[0];
+							descriptor = descriptors[0];
 						}
 						else
 						{
-							descriptor1 = descriptors1.Find(dataMember, true);
+							descriptor = descriptors.Find(dataMember, true);
 						}
-						if (descriptor1 != null)
+						if (descriptor != null)
 						{
 							// Reads the list property from the first row, so an empty list throws
 							// here.
-							object obj1 = enumerable[0];
-							object obj2 = descriptor1.GetValue(obj1);
-							if ((obj2 != null) && (obj2 is IEnumerable))
+							object firstRow = list[0];
+							object member = descriptor.GetValue(firstRow);
+							if ((member != null) && (member is IEnumerable))
 							{
-								return (IEnumerable) obj2;
+								return (IEnumerable) member;
 							}
 						}
 						// Thrown when the named member is not found or its value is not

@@ -728,7 +728,7 @@ namespace Kingdee.ERP.Web.UI.WebControls {
 			headTable.CssClass="KDDatePicker_DateHead_Table";
 			TableRow row1=new TableRow();
 			TableRow row2=new TableRow();
-			TableCell heady1=new TableCell();
+			TableCell headCell=new TableCell();
 			TableCell brnOneLeftArrayImg=new TableCell();
 			TableCell cellYearSel=new TableCell();
 			TableCell brnOneRightArrayImg=new TableCell();
@@ -789,9 +789,9 @@ namespace Kingdee.ERP.Web.UI.WebControls {
 
 
 
-			heady1.Attributes.Add("colspan","7");
-			heady1.Controls.Add(headTable);
-			row2.Controls.Add(heady1);
+			headCell.Attributes.Add("colspan","7");
+			headCell.Controls.Add(headTable);
+			row2.Controls.Add(headCell);
 			//添加到头部
 			__tHead.Controls.Add(row2);
 		}

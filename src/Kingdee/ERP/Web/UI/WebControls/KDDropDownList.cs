@@ -524,8 +524,8 @@ namespace Kingdee.ERP.Web.UI.WebControls
 		{
 			get
 			{
-				object OnSelectIndexChange=ViewState["AutoPostBack"];
-				return (OnSelectIndexChange == null) ? false : (bool) OnSelectIndexChange;
+				object obj=ViewState["AutoPostBack"];
+				return (obj == null) ? false : (bool) obj;
 			}
 			set
 			{
@@ -847,26 +847,26 @@ namespace Kingdee.ERP.Web.UI.WebControls
 			bool dataChanged=false;
 
 			//如果SelectedIndex与隐含的HideInputIndex的值不相同,那么就造成SelectedIndexChanged
-			string temp0=postCollection["__HideInputIndex__"+ClientID];
-			if (temp0!=null && temp0!="")
+			string postedIndex=postCollection["__HideInputIndex__"+ClientID];
+			if (postedIndex!=null && postedIndex!="")
 			{
 				// A non-numeric posted index throws FormatException. Out-of-range values are
 				// turned into -1 by the SelectedIndex setter.
-				int temp1=int.Parse(temp0);
-				if (SelectedIndex!=temp1)
+				int index=int.Parse(postedIndex);
+				if (SelectedIndex!=index)
 				{
-					SelectedIndex=temp1;
+					SelectedIndex=index;
 					dataChanged=true;
 				}
 			}
 			//如果“HideInput”标记的回发数值不同，那么Text的值变化，这是为在Combo状态下的使用而做准备
 			//如果回发的值与某个项目的值不相同，那么就是允许输入Text的值的新项目.
-			string temp2=postCollection["__HideInputText__"+ClientID];
+			string postedText=postCollection["__HideInputText__"+ClientID];
 			// Text is applied after the index, and the Text setter may move SelectedIndex again.
 			// In combo styles this ends at -2 when the text matches no item.
-			if (temp2!=null && Text!=temp2)
+			if (postedText!=null && Text!=postedText)
 			{
-				Text=temp2;
+				Text=postedText;
 				dataChanged=true;
 			}
 			return dataChanged;

@@ -90,9 +90,9 @@ namespace Kingdee.ERP.Web.UI.WebControls
 			foreach (THead_TR _tr in __THEAD)
 				THEAD.Add(_tr);
 			
-			Group __katGroup = (Group)info.GetValue("KDGroup", typeof(Group));
+			Group __GROUP = (Group)info.GetValue("KDGroup", typeof(Group));
 			GROUP.Clear();
-			foreach (Group_TR _tr in __katGroup)
+			foreach (Group_TR _tr in __GROUP)
 				this.GROUP.Add(_tr);
 
             Trees __trees = (Trees)info.GetValue("KDTrees", typeof(Trees));
@@ -1510,11 +1510,11 @@ namespace Kingdee.ERP.Web.UI.WebControls
 					Cols=Cols+1;
 				}
 			}
-			XmlNodeList thth = _xmlDoc_.SelectNodes("//TR");
+			XmlNodeList headRows = _xmlDoc_.SelectNodes("//TR");
 			for(int i=0;i<th.ChildNodes.Count;i++)
 			{
 				Cols=0;
-				foreach(XmlNode _node in thth.Item(i))
+				foreach(XmlNode _node in headRows.Item(i))
 				{
 					xDoc=_node.Attributes["style"].Value.ToString();
 					startPos=xDoc.IndexOf("TEXT-ALIGN:");

@@ -581,7 +581,7 @@ namespace Kingdee.ERP.Web.UI.WebControls
             bool modify = false;
 
             string strNewLang = postCollection["__HideInputLang__" + this.ClientID];
-            string intlt = postCollection["__HideInputIntegrality__" + this.ClientID];
+            string integrality = postCollection["__HideInputIntegrality__" + this.ClientID];
             string strNewXml = postCollection["__HideInputXml__" + this.ClientID];
 
             if (strNewXml != null)
@@ -596,9 +596,9 @@ namespace Kingdee.ERP.Web.UI.WebControls
                 modify = true;
             }
 
-            if (intlt != null && intlt.Length > 0)
+            if (integrality != null && integrality.Length > 0)
             {
-                this.Integrality = int.Parse(intlt);
+                this.Integrality = int.Parse(integrality);
                 modify = true;
             }
 

@@ -210,15 +210,15 @@ namespace Kingdee.ERP.Web.UI.WebControls
 				{
 					try
 					{
-						int hourse = int.Parse(times[0]);
+						int hour = int.Parse(times[0]);
 						// Each part is clamped: negatives stay blank, one digit gets a leading
 						// zero, too large becomes the top value; "7:75:x" shows 07, 59, 00.
-						if(hourse>=0)
+						if(hour>=0)
 						{
-							if(hourse<10)
-								dispStr[0] = "0"+hourse;
-							else if(hourse<24)
-								dispStr[0] = hourse.ToString();
+							if(hour<10)
+								dispStr[0] = "0"+hour;
+							else if(hour<24)
+								dispStr[0] = hour.ToString();
 							else
 								dispStr[0] = "23";
 						}

@@ -1016,8 +1016,8 @@ namespace Kingdee.ERP.Web.UI.WebControls
 			string __exp = "";
 			string __sn = "";
 			if(ii>255){return __exp;}
-			int i1 = ii/16;
-			switch(i1)
+			int digit = ii/16;
+			switch(digit)
 			{
 				case 0:
 				case 1:
@@ -1029,8 +1029,8 @@ namespace Kingdee.ERP.Web.UI.WebControls
 				case 7:
 				case 8:
 				case 9:
-					i1 = ii/16;
-					__sn = i1.ToString();
+					digit = ii/16;
+					__sn = digit.ToString();
 					break;
 				case 10:
 					__sn = "A";
@@ -1052,8 +1052,8 @@ namespace Kingdee.ERP.Web.UI.WebControls
 					break;
 			}
 			__exp = __exp + __sn;
-			i1 = ii%16;
-			switch(i1)
+			digit = ii%16;
+			switch(digit)
 			{
 				case 0:
 				case 1:
@@ -1065,8 +1065,8 @@ namespace Kingdee.ERP.Web.UI.WebControls
 				case 7:
 				case 8:
 				case 9:
-					i1 = ii%16;
-					__sn = i1.ToString();
+					digit = ii%16;
+					__sn = digit.ToString();
 					break;
 				case 10:
 					__sn = "A";

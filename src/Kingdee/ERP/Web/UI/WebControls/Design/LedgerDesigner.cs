@@ -33,16 +33,15 @@ namespace Kingdee.ERP.Web.UI.WebControls.Design
             KDLedger ledger = (KDLedger)this.Component;
 
             bool _VisibleChanged = false;
-            bool _EnableViewState = true;
+            bool _WasVisible = true;
             
             try
             {
-                // The flag named _EnableViewState actually holds the original Visible value; a
-                // hidden control would render nothing, so it is shown for the duration of
+                // A hidden control would render nothing, so it is shown for the duration of
                 // rendering.
-                _EnableViewState = ledger.Visible;
+                _WasVisible = ledger.Visible;
                 // Force the control to be visible
-                if (!_EnableViewState)
+                if (!_WasVisible)
                 {
                     ledger.Visible = true;
                     _VisibleChanged = true;
@@ -77,7 +76,7 @@ namespace Kingdee.ERP.Web.UI.WebControls.Design
             {
                 // When visibility was forced on, this restores it to false; otherwise Visible
                 // keeps its original value.
-                ledger.Visible = !_VisibleChanged && _EnableViewState;
+                ledger.Visible = !_VisibleChanged && _WasVisible;
             }
             
             // Reached only when rendering and the error path produce an empty string.
