@@ -409,7 +409,7 @@ namespace Kingdee.ERP.Web.UI.WebControls
 
 		string ColorToRGBString(Color cc)
 		{
-			return "#" + Dec2Hex((cc.ToArgb() & 16711680) >> 16) + Dec2Hex((cc.ToArgb() & 65280) >> 8) + Dec2Hex(cc.ToArgb() & 255);
+			return "#" + Dec2Hex((cc.ToArgb() & 0xff0000) >> 16) + Dec2Hex((cc.ToArgb() & 0xff00) >> 8) + Dec2Hex(cc.ToArgb() & 0xff);
 		}
 
 		#endregion

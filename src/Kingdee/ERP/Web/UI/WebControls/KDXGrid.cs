@@ -603,7 +603,7 @@ namespace Kingdee.ERP.Web.UI.WebControls
 			#endregion
 
 			// calculate height of rows
-			__hScrHeight = ((this.ScrollBars == 0 || this.ScrollBars == ScrollBarType.Horizonal)?16:0);
+			__hScrHeight = ((this.ScrollBars == ScrollBarType.Both || this.ScrollBars == ScrollBarType.Horizonal)?16:0);
 			int __rowNum = (int)(Height.Value) - FuncRows * 18 - 2 - __hScrHeight;
 			__rowNum = (__rowNum%26 == 0? __rowNum/26 : __rowNum/26 + 1);
 			__rowNum = __rowNum>__headRows+DataRows? __rowNum : __headRows + DataRows;
@@ -616,7 +616,7 @@ namespace Kingdee.ERP.Web.UI.WebControls
 
 			__greySpace.RowSpan = 2;
 			__greySpace.Width = Unit.Pixel(0);
-			if(this.ScrollBars == ScrollBarType.Auto || this.ScrollBars == 0 || this.ScrollBars == ScrollBarType.Vertical)
+			if(this.ScrollBars == ScrollBarType.Auto || this.ScrollBars == ScrollBarType.Both || this.ScrollBars == ScrollBarType.Vertical)
 			{
 				if(this.ScrollBars != ScrollBarType.Auto)
 					__greySpace.Width = Unit.Pixel(16);
@@ -629,7 +629,7 @@ namespace Kingdee.ERP.Web.UI.WebControls
 
 			__greySpaceCol.ColumnSpan = 2;
 			__greySpaceCol.Height = Unit.Pixel(0);
-			if(this.ScrollBars == ScrollBarType.Auto || this.ScrollBars == 0 || this.ScrollBars == ScrollBarType.Horizonal)
+			if(this.ScrollBars == ScrollBarType.Auto || this.ScrollBars == ScrollBarType.Both || this.ScrollBars == ScrollBarType.Horizonal)
 			{
 				if(this.ScrollBars != ScrollBarType.Auto)
 					__greySpaceCol.Height = Unit.Pixel(16);
@@ -637,9 +637,9 @@ namespace Kingdee.ERP.Web.UI.WebControls
 				__greySpaceCol.Style.Add("border-right", "1px solid #b4b4b4");
 			}
 
-			if(this.ScrollBars == 0 || this.ScrollBars == ScrollBarType.Vertical)
+			if(this.ScrollBars == ScrollBarType.Both || this.ScrollBars == ScrollBarType.Vertical)
 				__greySpaceHead.Width = Unit.Pixel(16);
-			if(this.ScrollBars == 0 || this.ScrollBars == ScrollBarType.Horizonal)
+			if(this.ScrollBars == ScrollBarType.Both || this.ScrollBars == ScrollBarType.Horizonal)
 				__greySpaceHead.Height = Unit.Pixel(16);
 			__greySpaceHead.BackColor = Color.FromArgb(202, 226, 235);
 			#endregion
@@ -656,7 +656,7 @@ namespace Kingdee.ERP.Web.UI.WebControls
 			__upperTable.Controls.Add(__row);
 			__upperTable.Controls.Add(__upperRow);
 
-			if(this.ScrollBars == ScrollBarType.Auto || this.ScrollBars == 0 || this.ScrollBars == ScrollBarType.Horizonal)
+			if(this.ScrollBars == ScrollBarType.Auto || this.ScrollBars == ScrollBarType.Both || this.ScrollBars == ScrollBarType.Horizonal)
 			{
 				__lowerRow.Height = Unit.Pixel(__hScrHeight);
 				__upperTable.Controls.Add(__lowerRow);
@@ -949,7 +949,7 @@ namespace Kingdee.ERP.Web.UI.WebControls
 			__cell.Controls.Add(__fixTable);
 			#endregion
 
-			if(this.ScrollBars == ScrollBarType.Auto || this.ScrollBars == 0 || this.ScrollBars == ScrollBarType.Vertical)
+			if(this.ScrollBars == ScrollBarType.Auto || this.ScrollBars == ScrollBarType.Both || this.ScrollBars == ScrollBarType.Vertical)
 			{
 				#region Initialize vertical scroller
 				__vScroll = new WebControl(HtmlTextWriterTag.Div);
@@ -966,7 +966,7 @@ namespace Kingdee.ERP.Web.UI.WebControls
 				#endregion
 			}
 
-			if(this.ScrollBars == ScrollBarType.Auto || this.ScrollBars == 0 || this.ScrollBars == ScrollBarType.Horizonal)
+			if(this.ScrollBars == ScrollBarType.Auto || this.ScrollBars == ScrollBarType.Both || this.ScrollBars == ScrollBarType.Horizonal)
 			{
 				#region Initialize horizonal scroller
 				__hScroll = new WebControl(HtmlTextWriterTag.Div);
@@ -1769,7 +1769,7 @@ namespace Kingdee.ERP.Web.UI.WebControls
 				writer.AddStyleAttribute("filter", "alpha(opacity=0)");
 			}
 
-			__hScrHeight = ((this.ScrollBars == 0 || this.ScrollBars == ScrollBarType.Horizonal)?16:0);
+			__hScrHeight = ((this.ScrollBars == ScrollBarType.Both || this.ScrollBars == ScrollBarType.Horizonal)?16:0);
 			Height = Unit.Pixel((int)(Height.Value) + 26*(((int)(Height.Value) - FuncRows * 18 - 2 - __hScrHeight)%26 == 0? 0 : 1) - ((int)(Height.Value) - FuncRows * 18 - 2 - __hScrHeight)%26);
 			// render containing table
 			base.Render(writer);
