@@ -50,14 +50,14 @@ namespace Kingdee.ERP.Web.UI.WebControls {
 		private string[] __dayInfo;
 		private string[] __monthInfo;
 		//可见的七个基本组件
-		private WebControl __popDiv=default(WebControl);
-		private WebControl __btnOneLeft=default(WebControl);
-		private WebControl __btnOneRight=default(WebControl);
-		private WebControl __btnTwoLeft=default(WebControl);
+		private WebControl __popDiv;
+		private WebControl __btnOneLeft;
+		private WebControl __btnOneRight;
+		private WebControl __btnTwoLeft;
 		private WebControl __btnTwoRight;
 		private Table __inputTable;
-		private WebControl __dateTable=default(WebControl);
-		private System.Web.UI.WebControls.Image __btnDrop=default(System.Web.UI.WebControls.Image);
+		private WebControl __dateTable;
+		private System.Web.UI.WebControls.Image __btnDrop;
 		private Table __weekRes;
 		private Table __monthRes;
 		//不可视的七个基本组件
@@ -68,7 +68,7 @@ namespace Kingdee.ERP.Web.UI.WebControls {
 		private Label __txtMonth;
 		private Label __txtDay;
 		private Label __todayInfo;
-		private WebControl __tHead=default(WebControl);
+		private WebControl __tHead;
 		private WebControl __tBody;
 
 		public string cultureinfo="zh-chs";//缺省情况下认为是中文日期格式显示

@@ -1806,12 +1806,10 @@ namespace Kingdee.ERP.Web.UI.WebControls
 
 				// the row count only refers to posted data; without data there are no rows
 				this.DataRows = __fMod ? __postedRows : 0;
-					
-				__fMod = __fMod ? true : false;
 			}
 			else
 			{
-				__fMod = __fMod ? false : false;
+				__fMod = false;
 			}
 
 			// Handle hideinputformats.
@@ -1820,12 +1818,10 @@ namespace Kingdee.ERP.Web.UI.WebControls
 			if(__sVal != null && __sVal != "")
 			{
 				SetFormatXML(__sVal);
-					
-				__fMod = __fMod ? true : false;
 			}
 			else
 			{
-				__fMod = __fMod ? false : false;
+				__fMod = false;
 			}
 
 			return __fMod;
