@@ -249,8 +249,8 @@ namespace Kingdee.ERP.Web.UI.WebControls
             {
                 if (node.Tag != null)
                 {
-                    string[] strArray = node.Tag.ToString().Split(new char[] { '|' });
-                    if ((strArray.Length > 0) && (strArray[0].ToString().Trim() == ID.Trim()))
+                    string[] fields = node.Tag.ToString().Split(new char[] { '|' });
+                    if ((fields.Length > 0) && (fields[0].ToString().Trim() == ID.Trim()))
                     {
                         return true;
                     }
@@ -310,7 +310,7 @@ namespace Kingdee.ERP.Web.UI.WebControls
             this.tvMainMenu.Location = new Point(7, 7);
             this.tvMainMenu.Name = "tvMainMenu";
             this.tvMainMenu.SelectedImageIndex = -1;
-            this.tvMainMenu.Size = new Size(200, 0xd1);
+            this.tvMainMenu.Size = new Size(200, 209);
             this.tvMainMenu.TabIndex = 0;
             this.tvMainMenu.KeyDown += new KeyEventHandler(this.tvMainMenu_KeyDown);
             this.tvMainMenu.AfterSelect += new TreeViewEventHandler(this.tvMainMenu_AfterSelect);
@@ -330,170 +330,170 @@ namespace Kingdee.ERP.Web.UI.WebControls
             this.groupBox1.Controls.Add(this.label2);
             this.groupBox1.Controls.Add(this.txtText);
             this.groupBox1.Controls.Add(this.label1);
-            this.groupBox1.Location = new Point(0xd5, 7);
+            this.groupBox1.Location = new Point(213, 7);
             this.groupBox1.Name = "groupBox1";
-            this.groupBox1.Size = new Size(0xeb, 0x109);
+            this.groupBox1.Size = new Size(235, 265);
             this.groupBox1.TabIndex = 1;
             this.groupBox1.TabStop = false;
             this.groupBox1.Text = "节点属性(&T)";
             this.label5.ImageAlign = ContentAlignment.MiddleRight;
-            this.label5.Location = new Point(8, 0x7e);
+            this.label5.Location = new Point(8, 126);
             this.label5.Name = "label5";
-            this.label5.Size = new Size(0x39, 30);
+            this.label5.Size = new Size(57, 30);
             this.label5.TabIndex = 15;
             this.label5.Text = "Open Method：";
             this.label5.TextAlign = ContentAlignment.MiddleLeft;
             this.txtMeth.BorderStyle = BorderStyle.FixedSingle;
-            this.txtMeth.Location = new Point(80, 0x86);
+            this.txtMeth.Location = new Point(80, 134);
             this.txtMeth.Name = "txtMeth";
-            this.txtMeth.Size = new Size(0x86, 20);
+            this.txtMeth.Size = new Size(134, 20);
             this.txtMeth.TabIndex = 14;
             this.txtMeth.Text = "";
             this.txtMeth.WordWrap = false;
             this.btnUpdata.FlatStyle = FlatStyle.Flat;
-            this.btnUpdata.Location = new Point(88, 0xc0);
+            this.btnUpdata.Location = new Point(88, 192);
             this.btnUpdata.Name = "btnUpdata";
-            this.btnUpdata.Size = new Size(0x45, 0x18);
+            this.btnUpdata.Size = new Size(69, 24);
             this.btnUpdata.TabIndex = 13;
             this.btnUpdata.Text = "&Update";
             this.btnUpdata.TextAlign = ContentAlignment.TopCenter;
             this.btnUpdata.Click += new EventHandler(this.btnUpdata_Click);
             this.btnDelete.FlatStyle = FlatStyle.Flat;
-            this.btnDelete.Location = new Point(160, 0xe0);
+            this.btnDelete.Location = new Point(160, 224);
             this.btnDelete.Name = "btnDelete";
-            this.btnDelete.Size = new Size(0x40, 0x18);
+            this.btnDelete.Size = new Size(64, 24);
             this.btnDelete.TabIndex = 12;
             this.btnDelete.Text = "&Delete";
             this.btnDelete.TextAlign = ContentAlignment.TopCenter;
             this.btnDelete.Click += new EventHandler(this.btnDelete_Click);
             this.btnAddChild.FlatStyle = FlatStyle.Flat;
-            this.btnAddChild.Location = new Point(88, 0xe0);
+            this.btnAddChild.Location = new Point(88, 224);
             this.btnAddChild.Name = "btnAddChild";
-            this.btnAddChild.Size = new Size(0x40, 0x18);
+            this.btnAddChild.Size = new Size(64, 24);
             this.btnAddChild.TabIndex = 11;
             this.btnAddChild.Text = "Add &Child";
             this.btnAddChild.TextAlign = ContentAlignment.TopCenter;
             this.btnAddChild.Click += new EventHandler(this.btnAddChild_Click);
             this.btnAddRoot.FlatStyle = FlatStyle.Flat;
-            this.btnAddRoot.Location = new Point(8, 0xe0);
+            this.btnAddRoot.Location = new Point(8, 224);
             this.btnAddRoot.Name = "btnAddRoot";
-            this.btnAddRoot.Size = new Size(0x48, 0x18);
+            this.btnAddRoot.Size = new Size(72, 24);
             this.btnAddRoot.TabIndex = 10;
             this.btnAddRoot.Text = "Add &Root";
             this.btnAddRoot.TextAlign = ContentAlignment.TopCenter;
             this.btnAddRoot.Click += new EventHandler(this.btnAddRoot_Click);
             this.label4.AutoSize = true;
-            this.label4.Location = new Point(0x18, 0x68);
+            this.label4.Location = new Point(24, 104);
             this.label4.Name = "label4";
-            this.label4.Size = new Size(0x27, 0x10);
+            this.label4.Size = new Size(39, 16);
             this.label4.TabIndex = 9;
             this.label4.Text = "URL：";
             this.label4.TextAlign = ContentAlignment.MiddleLeft;
             this.txtURL.BorderStyle = BorderStyle.FixedSingle;
-            this.txtURL.Location = new Point(80, 0x68);
+            this.txtURL.Location = new Point(80, 104);
             this.txtURL.Name = "txtURL";
-            this.txtURL.Size = new Size(0x86, 20);
+            this.txtURL.Size = new Size(134, 20);
             this.txtURL.TabIndex = 8;
             this.txtURL.Text = "";
             this.txtURL.WordWrap = false;
             this.txtTarget.BorderStyle = BorderStyle.FixedSingle;
-            this.txtTarget.Location = new Point(80, 0x4c);
+            this.txtTarget.Location = new Point(80, 76);
             this.txtTarget.Name = "txtTarget";
-            this.txtTarget.Size = new Size(0x86, 20);
+            this.txtTarget.Size = new Size(134, 20);
             this.txtTarget.TabIndex = 7;
             this.txtTarget.Text = "";
             this.txtTarget.WordWrap = false;
             this.label3.AutoSize = true;
-            this.label3.Location = new Point(0x10, 0x4d);
+            this.label3.Location = new Point(16, 77);
             this.label3.Name = "label3";
-            this.label3.Size = new Size(0x31, 0x10);
+            this.label3.Size = new Size(49, 16);
             this.label3.TabIndex = 6;
             this.label3.Text = "Target：";
             this.txtID.BorderStyle = BorderStyle.FixedSingle;
-            this.txtID.Location = new Point(80, 0x2e);
+            this.txtID.Location = new Point(80, 46);
             this.txtID.Name = "txtID";
-            this.txtID.Size = new Size(0x86, 20);
+            this.txtID.Size = new Size(134, 20);
             this.txtID.TabIndex = 5;
             this.txtID.Text = "";
             this.txtID.WordWrap = false;
             this.label2.AutoSize = true;
-            this.label2.Location = new Point(0x20, 0x2d);
+            this.label2.Location = new Point(32, 45);
             this.label2.Name = "label2";
-            this.label2.Size = new Size(0x1c, 0x10);
+            this.label2.Size = new Size(28, 16);
             this.label2.TabIndex = 4;
             this.label2.Text = "ID：";
             this.txtText.BorderStyle = BorderStyle.FixedSingle;
-            this.txtText.Location = new Point(80, 0x11);
+            this.txtText.Location = new Point(80, 17);
             this.txtText.Name = "txtText";
-            this.txtText.Size = new Size(0x86, 20);
+            this.txtText.Size = new Size(134, 20);
             this.txtText.TabIndex = 3;
             this.txtText.Text = "";
             this.txtText.WordWrap = false;
             this.label1.AutoSize = true;
-            this.label1.Location = new Point(0x18, 0x13);
+            this.label1.Location = new Point(24, 19);
             this.label1.Name = "label1";
-            this.label1.Size = new Size(0x27, 0x10);
+            this.label1.Size = new Size(39, 16);
             this.label1.TabIndex = 2;
             this.label1.Text = "Text：";
             this.btnOpen.FlatStyle = FlatStyle.Flat;
-            this.btnOpen.Location = new Point(7, 0xe3);
+            this.btnOpen.Location = new Point(7, 227);
             this.btnOpen.Name = "btnOpen";
-            this.btnOpen.Size = new Size(200, 0x19);
+            this.btnOpen.Size = new Size(200, 25);
             this.btnOpen.TabIndex = 2;
             this.btnOpen.Text = "从文件加载(&O)...";
             this.btnOpen.TextAlign = ContentAlignment.TopCenter;
             this.btnOpen.Click += new EventHandler(this.btnOpen_Click);
             this.btnOk.DialogResult = DialogResult.OK;
             this.btnOk.FlatStyle = FlatStyle.Flat;
-            this.btnOk.Location = new Point(240, 0x118);
+            this.btnOk.Location = new Point(240, 280);
             this.btnOk.Name = "btnOk";
-            this.btnOk.Size = new Size(80, 0x1b);
+            this.btnOk.Size = new Size(80, 27);
             this.btnOk.TabIndex = 4;
             this.btnOk.Text = "确定(&K)";
             this.btnOk.TextAlign = ContentAlignment.TopCenter;
             this.btnOk.Click += new EventHandler(this.btnOk_Click);
             this.btnCancel.DialogResult = DialogResult.Cancel;
             this.btnCancel.FlatStyle = FlatStyle.Flat;
-            this.btnCancel.Location = new Point(0x160, 0x118);
+            this.btnCancel.Location = new Point(352, 280);
             this.btnCancel.Name = "btnCancel";
-            this.btnCancel.Size = new Size(80, 0x1b);
+            this.btnCancel.Size = new Size(80, 27);
             this.btnCancel.TabIndex = 5;
             this.btnCancel.Text = "取消(&C)";
             this.btnCancel.TextAlign = ContentAlignment.TopCenter;
             this.dlgSave.DereferenceLinks = false;
             this.btnSave.FlatStyle = FlatStyle.Flat;
-            this.btnSave.Location = new Point(8, 0x102);
+            this.btnSave.Location = new Point(8, 258);
             this.btnSave.Name = "btnSave";
-            this.btnSave.Size = new Size(200, 0x19);
+            this.btnSave.Size = new Size(200, 25);
             this.btnSave.TabIndex = 6;
             this.btnSave.Text = "保存文件(&S)...";
             this.btnSave.TextAlign = ContentAlignment.TopCenter;
             this.btnSave.Click += new EventHandler(this.btnSave_Click);
             this.btnSaveAs.FlatStyle = FlatStyle.Flat;
-            this.btnSaveAs.Location = new Point(8, 0x120);
+            this.btnSaveAs.Location = new Point(8, 288);
             this.btnSaveAs.Name = "btnSaveAs";
-            this.btnSaveAs.Size = new Size(200, 0x19);
+            this.btnSaveAs.Size = new Size(200, 25);
             this.btnSaveAs.TabIndex = 7;
             this.btnSaveAs.Text = "文件另存为(&A)...";
             this.btnSaveAs.TextAlign = ContentAlignment.TopCenter;
             this.btnSaveAs.Click += new EventHandler(this.btnSaveAs_Click);
             this.txtTooltip.BorderStyle = BorderStyle.FixedSingle;
-            this.txtTooltip.Location = new Point(80, 0xa2);
+            this.txtTooltip.Location = new Point(80, 162);
             this.txtTooltip.Name = "txtTooltip";
-            this.txtTooltip.Size = new Size(0x86, 20);
-            this.txtTooltip.TabIndex = 0x10;
+            this.txtTooltip.Size = new Size(134, 20);
+            this.txtTooltip.TabIndex = 16;
             this.txtTooltip.Text = "";
             this.txtTooltip.WordWrap = false;
-            this.label6.Location = new Point(8, 0xa8);
+            this.label6.Location = new Point(8, 168);
             this.label6.Name = "label6";
-            this.label6.Size = new Size(0x40, 0x10);
-            this.label6.TabIndex = 0x11;
+            this.label6.Size = new Size(64, 16);
+            this.label6.TabIndex = 17;
             this.label6.Text = "ToolTip：";
             base.AcceptButton = this.btnOk;
             base.AutoScale = false;
             base.AutoScaleBaseSize = new Size(5, 13);
             base.CancelButton = this.btnCancel;
-            base.ClientSize = new Size(0x1ca, 0x13f);
+            base.ClientSize = new Size(458, 319);
             base.Controls.Add(this.btnSaveAs);
             base.Controls.Add(this.btnSave);
             base.Controls.Add(this.btnCancel);
@@ -518,9 +518,9 @@ namespace Kingdee.ERP.Web.UI.WebControls
             {
                 return false;
             }
-            string[] strArray = this.tvMainMenu.SelectedNode.Tag.ToString().Split(new char[] { '|' });
+            string[] fields = this.tvMainMenu.SelectedNode.Tag.ToString().Split(new char[] { '|' });
             // Both IDs are trimmed, as CheckID trims them, so extra spaces still match the node.
-            return ((strArray.Length > 0) && (strArray[0].Trim() == sID.Trim()));
+            return ((fields.Length > 0) && (fields[0].Trim() == sID.Trim()));
         }
 
         private void MainMenuEditor_Load(object sender, EventArgs e)
@@ -577,12 +577,12 @@ namespace Kingdee.ERP.Web.UI.WebControls
                 // Non-root nodes are expected to carry a five-field Tag
                 // (ID|Target|URL|Method|ToolTip); a Tag with fewer fields throws here, and a null
                 // Tag throws on ToString.
-                string[] strArray = this.tvMainMenu.SelectedNode.Tag.ToString().Split(new char[] { '|' });
-                this.txtID.Text = strArray[0].ToString().Trim();
-                this.txtTarget.Text = strArray[1].ToString().Trim();
-                this.txtURL.Text = strArray[2].ToString().Trim();
-                this.txtMeth.Text = strArray[3].ToString().Trim();
-                this.txtTooltip.Text = strArray[4].ToString().Trim();
+                string[] fields = this.tvMainMenu.SelectedNode.Tag.ToString().Split(new char[] { '|' });
+                this.txtID.Text = fields[0].ToString().Trim();
+                this.txtTarget.Text = fields[1].ToString().Trim();
+                this.txtURL.Text = fields[2].ToString().Trim();
+                this.txtMeth.Text = fields[3].ToString().Trim();
+                this.txtTooltip.Text = fields[4].ToString().Trim();
             }
         }
 
@@ -593,25 +593,25 @@ namespace Kingdee.ERP.Web.UI.WebControls
                 XmlNode newChild = xmlnode.OwnerDocument.CreateElement("MenuItem");
                 // Child nodes are assumed to carry the five-field Tag; a missing Tag or fewer than
                 // five fields throws while saving.
-                string[] strArray = treenode.Nodes[i].Tag.ToString().Split(new char[] { '|' });
-                XmlAttribute node = xmlnode.OwnerDocument.CreateAttribute("Text");
-                node.Value = treenode.Nodes[i].Text;
-                newChild.Attributes.Append(node);
-                node = xmlnode.OwnerDocument.CreateAttribute("ID");
-                node.Value = strArray[0].ToString().Trim();
-                newChild.Attributes.Append(node);
-                node = xmlnode.OwnerDocument.CreateAttribute("Target");
-                node.Value = strArray[1].ToString().Trim();
-                newChild.Attributes.Append(node);
-                node = xmlnode.OwnerDocument.CreateAttribute("URL");
-                node.Value = strArray[2].ToString().Trim();
-                newChild.Attributes.Append(node);
-                node = xmlnode.OwnerDocument.CreateAttribute("Method");
-                node.Value = strArray[3].ToString().Trim();
-                newChild.Attributes.Append(node);
-                node = xmlnode.OwnerDocument.CreateAttribute("ToolTip");
-                node.Value = strArray[4].ToString().Trim();
-                newChild.Attributes.Append(node);
+                string[] fields = treenode.Nodes[i].Tag.ToString().Split(new char[] { '|' });
+                XmlAttribute attribute = xmlnode.OwnerDocument.CreateAttribute("Text");
+                attribute.Value = treenode.Nodes[i].Text;
+                newChild.Attributes.Append(attribute);
+                attribute = xmlnode.OwnerDocument.CreateAttribute("ID");
+                attribute.Value = fields[0].ToString().Trim();
+                newChild.Attributes.Append(attribute);
+                attribute = xmlnode.OwnerDocument.CreateAttribute("Target");
+                attribute.Value = fields[1].ToString().Trim();
+                newChild.Attributes.Append(attribute);
+                attribute = xmlnode.OwnerDocument.CreateAttribute("URL");
+                attribute.Value = fields[2].ToString().Trim();
+                newChild.Attributes.Append(attribute);
+                attribute = xmlnode.OwnerDocument.CreateAttribute("Method");
+                attribute.Value = fields[3].ToString().Trim();
+                newChild.Attributes.Append(attribute);
+                attribute = xmlnode.OwnerDocument.CreateAttribute("ToolTip");
+                attribute.Value = fields[4].ToString().Trim();
+                newChild.Attributes.Append(attribute);
                 // This tests the parent's child count, which is always positive inside the loop,
                 // so recursion runs for every child and simply adds nothing when that child has no
                 // children.
@@ -627,7 +627,7 @@ namespace Kingdee.ERP.Web.UI.WebControls
         {
             // Delete on the tree reuses the Delete button's handler, so it asks for the same
             // confirmation.
-            if (e.KeyCode.ToString() == "Delete")
+            if (e.KeyCode == Keys.Delete)
             {
                 this.btnDelete.PerformClick();
             }
