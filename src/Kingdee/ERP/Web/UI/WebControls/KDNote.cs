@@ -150,7 +150,7 @@ namespace Kingdee.ERP.Web.UI.WebControls
         protected override void AddAttributesToRender(HtmlTextWriter output)
         {
             base.AddAttributesToRender(output);
-            if ((base.Site == null) || !base.Site.DesignMode)
+            if ((this.Site == null) || !this.Site.DesignMode)
             {
                 output.AddStyleAttribute("display", "none");
             }

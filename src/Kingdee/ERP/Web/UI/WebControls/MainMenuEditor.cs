@@ -303,7 +303,7 @@ namespace Kingdee.ERP.Web.UI.WebControls
             this.btnSave = new Button();
             this.btnSaveAs = new Button();
             this.groupBox1.SuspendLayout();
-            base.SuspendLayout();
+            this.SuspendLayout();
             this.tvMainMenu.BorderStyle = BorderStyle.FixedSingle;
             this.tvMainMenu.HideSelection = false;
             this.tvMainMenu.ImageIndex = -1;
@@ -489,27 +489,27 @@ namespace Kingdee.ERP.Web.UI.WebControls
             this.label6.Size = new Size(64, 16);
             this.label6.TabIndex = 17;
             this.label6.Text = "ToolTip：";
-            base.AcceptButton = this.btnOk;
-            base.AutoScale = false;
-            base.AutoScaleBaseSize = new Size(5, 13);
-            base.CancelButton = this.btnCancel;
-            base.ClientSize = new Size(458, 319);
-            base.Controls.Add(this.btnSaveAs);
-            base.Controls.Add(this.btnSave);
-            base.Controls.Add(this.btnCancel);
-            base.Controls.Add(this.btnOk);
-            base.Controls.Add(this.btnOpen);
-            base.Controls.Add(this.groupBox1);
-            base.Controls.Add(this.tvMainMenu);
-            base.FormBorderStyle = FormBorderStyle.FixedDialog;
-            base.MaximizeBox = false;
-            base.MinimizeBox = false;
-            base.Name = "MainMenuEditor";
-            base.StartPosition = FormStartPosition.CenterScreen;
+            this.AcceptButton = this.btnOk;
+            this.AutoScale = false;
+            this.AutoScaleBaseSize = new Size(5, 13);
+            this.CancelButton = this.btnCancel;
+            this.ClientSize = new Size(458, 319);
+            this.Controls.Add(this.btnSaveAs);
+            this.Controls.Add(this.btnSave);
+            this.Controls.Add(this.btnCancel);
+            this.Controls.Add(this.btnOk);
+            this.Controls.Add(this.btnOpen);
+            this.Controls.Add(this.groupBox1);
+            this.Controls.Add(this.tvMainMenu);
+            this.FormBorderStyle = FormBorderStyle.FixedDialog;
+            this.MaximizeBox = false;
+            this.MinimizeBox = false;
+            this.Name = "MainMenuEditor";
+            this.StartPosition = FormStartPosition.CenterScreen;
             this.Text = "主菜单生成器";
-            base.Load += new EventHandler(this.MainMenuEditor_Load);
+            this.Load += new EventHandler(this.MainMenuEditor_Load);
             this.groupBox1.ResumeLayout(false);
-            base.ResumeLayout(false);
+            this.ResumeLayout(false);
         }
 
         private bool IsSelectedNode(string sID)
